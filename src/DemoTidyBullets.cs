@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class DemoTidyBullets : MonoBehaviour
+{
+	public GameObject sparkPrefab;
+
+	private bool _destroy;
+
+	private bool _spark;
+
+	private void Update()
+	{
+		// Hits on anything not tagged Enemy leave a one-second spark.
+		if (_spark)
+		{
+			GameObject gameObject = Object.Instantiate(sparkPrefab, base.transform.position, base.transform.rotation) as GameObject;
+			Object.Destroy(gameObject, 1f);
+		}
+		if (_destroy)
+		{
+			Object.Destroy(base.gameObject);
+		}
+		else
+		{
+			// An unhit bullet is removed after one second, and a hit bullet is removed this frame.
+			Object.Destroy(base.gameObject, 1f);
+		}
+	}
+
+	private void OnCollisionEnter(Collision col)
+	{
+		_destroy = true;
+		if (col.collider.tag != "Enemy")
+		{
+			_spark = true;
+		}
+	}
+}

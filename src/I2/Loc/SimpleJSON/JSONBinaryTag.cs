@@ -1,0 +1,16 @@
+namespace I2.Loc.SimpleJSON
+{
+	/// <summary>
+	/// Numbers are explicit, so reordering members keeps each tag's value.
+	/// </summary>
+	public enum JSONBinaryTag
+	{
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7
+	}
+}

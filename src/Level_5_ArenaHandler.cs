@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class Level_5_ArenaHandler : MonoBehaviour {
+    public GameObject[] SpwanersToDestroy;
+
+	public GameObject _ArenaLock;
+
+	public GameObject[] SpawnersToActivate;
+
+	public AudioClip _clip;
+
+    public bool LerpingIsGo;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	/// <summary>
+	/// The music clip is swapped and restarted on every entry by any collider, before the player
+	/// and one-shot checks.
+	/// </summary>
+	void OnTriggerEnter(Collider col){
+		GameObject.Find ("MainMusic").GetComponent<AudioSource>().clip = _clip;
+		GameObject.Find ("MainMusic").GetComponent<AudioSource>().Play ();
+        // Makes the lock-in one-shot, so spawners are changed and the lock is enabled only on the
+        // first player entry.
+        if (LerpingIsGo)
+            return;
+        if(col.gameObject.tag.Equals("Player")){
+			
+			foreach(GameObject _yomama in SpwanersToDestroy){
+				Destroy(_yomama);
+			}
+
+			// Null entries in the array are skipped.
+			foreach(GameObject _ENABLE in SpawnersToActivate){
+				if(_ENABLE)
+                _ENABLE.SetActive(true);
+                
+			}
+			_ArenaLock.SetActive(true);
+            LerpingIsGo = true;
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class NecroSpawner : MonoBehaviour {
+
+	public GameObject[] _listOfSpawners;
+
+	public GameObject ActivateRandomSpawner(){
+
+		//get current worker count, 
+
+
+		WorkerHandler[] allOTher = FindObjectsOfType<WorkerHandler> ();
+
+		// Allows up to maxAmount+1 workers to exist; with an empty list nothing spawns and null is
+		// returned.
+		if (_listOfSpawners.Length > 0 && allOTher.Length < maxAmount+1) {
+
+			GameObject go = _listOfSpawners [Random.Range (0, _listOfSpawners.Length)];
+			go.SetActive (true);
+			_Shield.SetActive (true);
+
+			return go;
+		} else {
+			return null;
+		}
+	
+	}
+
+	public GameObject _Shield;
+
+	public int maxAmount = 50;
+
+	public void DeactivateAllSpawners(){
+	
+		// Only the shield is hidden here; spawners that were activated stay active.
+		_Shield.SetActive (false);
+	}
+}
