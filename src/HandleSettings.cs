@@ -247,8 +247,8 @@ public class HandleSettings : MonoBehaviour
         _middleLabels[12].text = "[" + PlayerPrefs.GetString("RunControlJoystick") + "]";
         _middleLabels[13].text = "[" + PlayerPrefs.GetString("PauseControlJoystick") + "]";
         _middleLabels[14].text = "[" + PlayerPrefs.GetString("AttrMenuControlJoystick") + "]";
-        _middleLabels[15].text = "[" + PlayerPrefs.GetString("CycleBoltontrolJoystick") + "]";
-        _middleLabels[16].text = "[" + PlayerPrefs.GetString("SwampMainWepControlJoystick") + "]";
+        _middleLabels[15].text = "[" + PlayerPrefs.GetString("SwampMainWepControlJoystick") + "]";
+        _middleLabels[16].text = "[" + PlayerPrefs.GetString("CycleBoltontrolJoystick") + "]";
         _middleLabels[17].text = "[" + PlayerPrefs.GetString("TorchJoystick") + "]";
 
         // Restores the truncated whole-number sensitivity saved by OnValueChangedSelector.

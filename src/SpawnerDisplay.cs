@@ -77,7 +77,7 @@ public class SpawnerDisplay : MonoBehaviour
 	        // The model's scale follows the spawn radius every frame, whatever the spawner type.
 	        _spawnerModel.transform.localScale = new Vector3 (orcSpawner.radius, orcSpawner.radius, orcSpawner.radius);
         }
-        if (orcSpawner.type == SpawnerType.rectangle)
+        if (orcSpawner.type == SpawnerType.rect)
         {
             // Markers are rebuilt only when the ranges change, since rebuilding destroys and
             // recreates every marker.
@@ -110,7 +110,7 @@ public class SpawnerDisplay : MonoBehaviour
     {
         ForBoth();
 
-        if (orcSpawner.type == SpawnerType.rectangle)
+        if (orcSpawner.type == SpawnerType.rect)
         {
             xRange = orcSpawner.xRange;
             zRange = orcSpawner.zRange;

@@ -215,6 +215,7 @@ public class WorkerHandler : MonoBehaviour
 		if( !_target ) {
 			_target = GameObject.FindGameObjectWithTag( _targetTag );
 		}
+		keydrop = FindObjectOfType<KeyDrop>();
 	}
 		
 	
@@ -802,7 +803,7 @@ public class WorkerHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The spawner slot and the kill count are updated at once. The corpse is removed after 4 s,
+	/// The spawner slot, the kill count and KeyDrop are updated at once. The corpse is removed after 4 s,
 	/// taking the whole object if there is a separate ragdoll, or otherwise the parent of this
 	/// transform.
 	/// </summary>
@@ -811,6 +812,7 @@ public class WorkerHandler : MonoBehaviour
 		if (mOwner) {
 			mOwner.RemoveUnit();
 		}
+		if (keydrop) keydrop.CountCheck(transform.position);
 		
 		FindObjectOfType<GameplayUI>().IncreaseKillCount( 1 );
 		

@@ -1,0 +1,346 @@
+// Stand-in for the game engine (UnityEngine): the built-in components the game's scripts use.
+// Plain fields and the calls the scripts make; nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	// ---- assets -------------------------------------------------------------------------------
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
+	public class Sprite : Object { }
+	public class AudioClip : Object { public float length; }
+	public class AnimationClip : Object { public float length; }
+	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class PhysicMaterial : Object { }
+	public class GUISkin : Object { }
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Shader shader;
+		public Texture mainTexture;
+		readonly Dictionary<string, object> props = new Dictionary<string, object>();
+		public Material() { }
+		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
+		public Material(Shader shader) { this.shader = shader; }
+		public void SetColor(string prop, Color value) { props[prop] = value; if (prop == "_Color") color = value; }
+		public Color GetColor(string prop) { return prop == "_Color" ? color : props.TryGetValue(prop, out object v) ? (Color)v : Color.white; }
+		public void SetFloat(string prop, float value) { props[prop] = value; }
+		public float GetFloat(string prop) { return props.TryGetValue(prop, out object v) ? (float)v : 0f; }
+	}
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector3[] normals = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public int[] triangles = new int[0];
+		public int subMeshCount = 1;
+		public int[] GetTriangles(int submesh) { return triangles; }
+		public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
+		public Bounds bounds
+		{
+			get
+			{
+				if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
+				Bounds b = new Bounds(vertices[0], Vector3.zero);
+				foreach (Vector3 v in vertices) b.Encapsulate(v);
+				return b;
+			}
+		}
+	}
+
+	// ---- rendering ----------------------------------------------------------------------------
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material[] m_Materials = { new Material() };
+		public Material material { get { return m_Materials[0]; } set { m_Materials[0] = value; } }
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] materials { get { return m_Materials; } set { m_Materials = value; } }
+		public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+	public class LineRenderer : Renderer { }
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
+	}
+	public class Camera : Behaviour
+	{
+		static Camera s_Main;
+		public static Camera main
+		{
+			get { return s_Main ? s_Main : (Camera)Object.FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).gameObject.tag == "MainCamera"); }
+			internal set { s_Main = value; }
+		}
+		public float fieldOfView = 60f;
+		/// <summary>Screen pixels: one world unit a pixel from the screen's centre, in the camera's own axes.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3(Screen.width / 2f + local.x, Screen.height / 2f + local.y, local.z);
+		}
+	}
+	public class Light : Behaviour
+	{
+		public float intensity = 1f;
+		public Color color = Color.white;
+	}
+	public class AudioListener : Behaviour { public static float volume = 1f; }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f;
+		public bool loop, mute, playOnAwake = true;
+		public bool isPlaying { get; private set; }
+		public int playCount;
+		public void Play() { isPlaying = true; playCount++; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { playCount++; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { playCount++; }
+		void Awake() { if (playOnAwake && clip != null) Play(); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool loop;
+		public float startSize = 1f, startSpeed = 1f, startLifetime = 1f, duration = 1f;
+		public Color startColor = Color.white;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Emit(int count) { isPlaying = true; }
+	}
+
+	// ---- animation ----------------------------------------------------------------------------
+	public struct AnimatorStateInfo
+	{
+		internal string stateName;
+		public float normalizedTime, length;
+		public bool IsName(string name) { return stateName == name || stateName != null && stateName.EndsWith("." + name); }
+		public int shortNameHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
+	}
+	public class RuntimeAnimatorController : Object { }
+	/// <summary>Keeps its parameters, speed and current state; nothing is animated.</summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public float speed = 1f;
+		public bool applyRootMotion;
+		public RuntimeAnimatorController runtimeAnimatorController;
+		internal string state = "";
+		public void SetBool(string name, bool value) { parameters[name] = value; }
+		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
+		public void SetTrigger(string name) { parameters[name] = true; }
+		public void ResetTrigger(string name) { parameters.Remove(name); }
+		public void Play(string stateName) { state = stateName; }
+		public void Play(string stateName, int layer) { state = stateName; }
+		public void CrossFade(string stateName, float duration) { state = stateName; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { stateName = state }; }
+	}
+	public class StateMachineBehaviour : Object
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool isPlaying { get; private set; }
+		public string playing;
+		public bool Play() { isPlaying = true; return true; }
+		public bool Play(string name) { isPlaying = true; playing = name; return true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	// ---- navigation ---------------------------------------------------------------------------
+	public struct NavMeshHit { public Vector3 position; public bool hit; public float distance; }
+	public static class NavMesh
+	{
+		public const int AllAreas = -1;
+		/// <summary>The whole ground is walkable: the point itself is on the mesh.</summary>
+		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+		{
+			hit = new NavMeshHit { position = sourcePosition, hit = true };
+			return true;
+		}
+	}
+	public class NavMeshObstacle : Behaviour { public bool carving; }
+	/// <summary>Walks its object straight toward its destination at its speed, frame by frame.</summary>
+	public class NavMeshAgent : Behaviour
+	{
+		public float speed = 3.5f, stoppingDistance, radius = 0.5f, height = 2f, angularSpeed = 120f, acceleration = 8f;
+		public bool updateRotation = true, autoBraking = true;
+		bool m_HasPath, m_Stopped;
+		Vector3 m_Destination;
+		public Vector3 velocity { get; set; }
+		public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
+		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
+		public bool hasPath { get { return m_HasPath; } }
+		public bool pathPending { get { return false; } }
+		public bool isOnNavMesh { get { return true; } }
+		public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
+		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
+		public void Stop() { m_Stopped = true; velocity = Vector3.zero; }
+		public void Resume() { m_Stopped = false; }
+		public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
+		public bool Warp(Vector3 position) { transform.position = position; return true; }
+		internal override void EngineUpdate()
+		{
+			if (!m_HasPath || m_Stopped || !enabled) { velocity = Vector3.zero; return; }
+			Vector3 from = transform.position, to = m_Destination;
+			if (Vector3.Distance(from, to) <= stoppingDistance) { velocity = Vector3.zero; return; }
+			Vector3 next = Vector3.MoveTowards(from, to, speed * Time.deltaTime);
+			velocity = Time.deltaTime > 0 ? (next - from) / Time.deltaTime : Vector3.zero;
+			transform.position = next;
+			Vector3 flat = new Vector3(to.x - from.x, 0, to.z - from.z);
+			if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+		}
+	}
+
+	// ---- physics ------------------------------------------------------------------------------
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public class Rigidbody : Component
+	{
+		public bool isKinematic, useGravity = true, detectCollisions = true;
+		public float mass = 1f, drag, angularDrag = 0.05f;
+		public Vector3 velocity, angularVelocity;
+		public RigidbodyConstraints constraints;
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass; }
+		public void AddExplosionForce(float force, Vector3 position, float radius)
+		{
+			Vector3 d = transform.position - position;
+			if (!isKinematic && d.magnitude <= radius) velocity += d.normalized * force / mass;
+		}
+		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards) { AddExplosionForce(force, position, radius); }
+		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards, ForceMode mode) { AddExplosionForce(force, position, radius); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
+		public bool IsSleeping() { return isKinematic || velocity.sqrMagnitude < 0.005f && angularVelocity.sqrMagnitude < 0.005f; }
+		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass; }
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
+	}
+	public class Joint : Component { public Rigidbody connectedBody; }
+	public class CharacterJoint : Joint { }
+
+	public class Collider : Component
+	{
+		public bool enabled = true, isTrigger;
+		public PhysicMaterial material;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+		public Bounds bounds { get { return new Bounds(transform.TransformPoint(LocalCenter), Vector3.Scale(transform.lossyScale, LocalSize)); } }
+		public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero, size = Vector3.one;
+		internal override Vector3 LocalSize { get { return size; } }
+		internal override Vector3 LocalCenter { get { return center; } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
+		internal override Vector3 LocalCenter { get { return center; } }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f, height = 2f;
+		public int direction = 1;
+		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f); } }
+		internal override Vector3 LocalCenter { get { return center; } }
+	}
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+		public bool convex;
+		internal override Vector3 LocalSize { get { return sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds.size : Vector3.one; } }
+		internal override Vector3 LocalCenter { get { return sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds.center : Vector3.zero; } }
+	}
+	public class CharacterController : Collider
+	{
+		public float radius = 0.5f, height = 2f;
+		public Vector3 center = Vector3.zero;
+		public bool isGrounded = true;
+		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, height, radius * 2f); } }
+		internal override Vector3 LocalCenter { get { return center; } }
+		public void Move(Vector3 motion) { transform.position += motion; }
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public Vector3 relativeVelocity;
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+	}
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public float distance;
+		public Transform transform { get { return collider?.transform; } }
+	}
+
+	/// <summary>Queries answered from the colliders' bounds in the scene.</summary>
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static IEnumerable<Collider> Colliders(int layerMask)
+		{
+			return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+		}
+		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			return Colliders(layerMask).Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
+		}
+		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out RaycastHit hit, -1); }
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out RaycastHit hit, layerMask); }
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, -1); }
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			Collider nearest = Colliders(layerMask).Where(c => c.bounds.Crosses(start, end))
+				.OrderBy(c => Vector3.Distance(start, c.bounds.ClosestPoint(start))).FirstOrDefault();
+			if (nearest == null) return false;
+			hitInfo = new RaycastHit { collider = nearest, point = nearest.bounds.ClosestPoint(start), distance = Vector3.Distance(start, nearest.bounds.ClosestPoint(start)) };
+			return true;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			return Linecast(origin, origin + direction.normalized * maxDistance, out hitInfo, -1);
+		}
+	}
+
+	// ---- immediate-mode GUI -------------------------------------------------------------------
+	public static class GUI
+	{
+		public static GUISkin skin;
+		/// <summary>A button under the host's mouse press of this GUI event is clicked.</summary>
+		public static bool Button(Rect position, string text)
+		{
+			Event e = Event.current;
+			Vector3 m = Input.mousePosition;
+			return e.type == EventType.MouseDown && m.x >= position.x && m.x <= position.x + position.width && m.y >= position.y && m.y <= position.y + position.height;
+		}
+	}
+}
