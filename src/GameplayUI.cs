@@ -769,6 +769,7 @@ public class GameplayUI : MonoBehaviour
             {
                 sfx[i] = sfx[sfx.Count - 1];
                 sfx.RemoveAt(sfx.Count - 1);
+                i--;
             }
             else sfx[i].volume = sender.value;
 

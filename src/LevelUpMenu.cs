@@ -60,7 +60,7 @@ public class LevelUpMenu : MonoBehaviour
 
 	public SpecialBoltStats specStats;
 
-	void Start()
+	void Awake()
 	{
 		specStats.burnDamage = 2;
 		specStats.lightningTargets = 2;
@@ -223,9 +223,11 @@ public class LevelUpMenu : MonoBehaviour
 
 		expToLevel = PlayerPrefs.GetFloat("ExpReqNext", 20f);
 		gameplayUI.expBar.fillAmount = PlayerPrefs.GetFloat("ExpCurrent") / expToLevel;
-		// Derives spare points from the saved requirement, which grows by 50 per level in steps
-		// counted from 20; for example 20 gives 0 and 120 gives 2.
-		levelPoints = (int)(expToLevel - 20) / 50;
+		// Derives the levels gained from the saved requirement, which GainLevel grows by 50 times
+		// the levels so far (20, 70, 170, 320); each level is a point.
+		while (20 + 25f * totalLevels * (totalLevels + 1) < expToLevel)
+			totalLevels++;
+		levelPoints = totalLevels;
 
 		//For Bolt Counts
 		if (PlayerPrefs.GetInt("FireBoltCount") > 0)

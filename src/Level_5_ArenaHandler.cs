@@ -26,14 +26,13 @@ public class Level_5_ArenaHandler : MonoBehaviour {
 	/// and one-shot checks.
 	/// </summary>
 	void OnTriggerEnter(Collider col){
-		GameObject.Find ("MainMusic").GetComponent<AudioSource>().clip = _clip;
-		GameObject.Find ("MainMusic").GetComponent<AudioSource>().Play ();
         // Makes the lock-in one-shot, so spawners are changed and the lock is enabled only on the
         // first player entry.
         if (LerpingIsGo)
             return;
         if(col.gameObject.tag.Equals("Player")){
-			
+			GameObject.Find ("MainMusic").GetComponent<AudioSource>().clip = _clip;
+			GameObject.Find ("MainMusic").GetComponent<AudioSource>().Play ();
 			foreach(GameObject _yomama in SpwanersToDestroy){
 				Destroy(_yomama);
 			}

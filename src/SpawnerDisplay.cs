@@ -104,6 +104,7 @@ public class SpawnerDisplay : MonoBehaviour
         markerParent.transform.parent = transform;
         markerParent.name = "Markers";
         spawnerPos = transform.position;
+        xRange = zRange = radius = -1;
     }
 
     void RectSpawner()

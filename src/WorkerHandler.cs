@@ -803,16 +803,15 @@ public class WorkerHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The spawner slot, the kill count and KeyDrop are updated at once. The corpse is removed after 4 s,
+	/// The spawner slot and the kill count are updated at once. The corpse is removed after 4 s,
 	/// taking the whole object if there is a separate ragdoll, or otherwise the parent of this
-	/// transform.
+	/// transform; KeyDrop is told then, so its end-of-frame count no longer finds this orc.
 	/// </summary>
 	IEnumerator CorpseFade() {
 		
 		if (mOwner) {
 			mOwner.RemoveUnit();
 		}
-		if (keydrop) keydrop.CountCheck(transform.position);
 		
 		FindObjectOfType<GameplayUI>().IncreaseKillCount( 1 );
 		
@@ -826,6 +825,7 @@ public class WorkerHandler : MonoBehaviour
 			}
 	}
 		
+		if (keydrop) keydrop.CountCheck(transform.position);
 		if (_ragDolledObject) { 
 			Destroy( gameObject );
 		} else {

@@ -201,9 +201,12 @@ namespace UnityEngine
 		{
 			if (!m_HasPath || m_Stopped || !enabled) { velocity = Vector3.zero; return; }
 			Vector3 from = transform.position, to = m_Destination;
-			if (Vector3.Distance(from, to) <= stoppingDistance) { velocity = Vector3.zero; return; }
-			Vector3 next = Vector3.MoveTowards(from, to, speed * Time.deltaTime);
-			velocity = Time.deltaTime > 0 ? (next - from) / Time.deltaTime : Vector3.zero;
+			float dist = Vector3.Distance(from, to);
+			if (dist <= stoppingDistance) { velocity = Vector3.zero; return; }
+			// Speeds up, turns and brakes at its acceleration, as the engine's agent does.
+			float want = autoBraking ? Mathf.Min(speed, Mathf.Sqrt(2f * acceleration * dist)) : speed;
+			velocity = Vector3.MoveTowards(velocity, (to - from) / dist * want, acceleration * Time.deltaTime);
+			Vector3 next = velocity.magnitude * Time.deltaTime >= dist ? to : from + velocity * Time.deltaTime;
 			transform.position = next;
 			Vector3 flat = new Vector3(to.x - from.x, 0, to.z - from.z);
 			if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);

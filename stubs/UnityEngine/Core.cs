@@ -122,13 +122,20 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool quitRequested { get; internal set; }
 		public static void LoadLevel(string name) { Scene.pendingLoad = name; }
-		public static void LoadLevel(int index) { Scene.pendingLoad = Host.buildOrder[index]; }
+		public static void LoadLevel(int index) { Scene.pendingLoad = SceneAt(index) ?? Scene.pendingLoad; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			Scene.pendingAsync = new AsyncOperation { sceneName = name };
 			return Scene.pendingAsync;
 		}
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Host.buildOrder[index]); }
+		public static AsyncOperation LoadLevelAsync(int index) { string name = SceneAt(index); return name == null ? null : LoadLevelAsync(name); }
+		/// <summary>An index past the build order loads nothing: the engine logs an error (and LoadLevelAsync gives null).</summary>
+		static string SceneAt(int index)
+		{
+			if (index >= 0 && index < Host.buildOrder.Length) return Host.buildOrder[index];
+			Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings.");
+			return null;
+		}
 		public static void Quit() { quitRequested = true; }
 	}
 

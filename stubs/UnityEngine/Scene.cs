@@ -306,7 +306,7 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			foreach (Behaviour b in LiveBehaviours())
-				if (!b.started && b is MonoBehaviour) { b.started = true; Call(b, "Start", null, false); }
+				if (!b.started) { b.started = true; if (b is MonoBehaviour) Call(b, "Start", null, false); }
 			foreach (Behaviour b in LiveBehaviours())
 			{
 				if (!b.started) continue;
@@ -329,12 +329,13 @@ namespace UnityEngine
 				foreach (Behaviour b in LiveBehaviours()) if (b is MonoBehaviour) Call(b, "OnGUI", null, false);
 			}
 			Event.current = new Event();
-			RunCoroutines(true);
+			// Destroys are done before rendering, so before WaitForEndOfFrame resumes.
 			foreach (KeyValuePair<Object, float> d in pendingDestroys.Where(d => d.Value <= Time.time).ToList())
 			{
 				pendingDestroys.Remove(d);
 				DestroyNow(d.Key);
 			}
+			RunCoroutines(true);
 			if (pendingAsync != null && pendingAsync.allowSceneActivation) { pendingLoad = pendingAsync.sceneName; pendingAsync.isDone = true; pendingAsync = null; }
 			if (pendingLoad != null)
 			{
