@@ -184,7 +184,7 @@ public static class Scenes
 		}
 		ui.boltCount = Label("BoltCount", hud);
 		ui._weaponHud = Ui<Image>("WeaponHud", hud);
-		ui._sprites = new[] { Spr("CrossbowHud"), Spr("AxeHud"), Spr("OrcSwordHud"), Spr("SwordHud") };
+		ui._sprites = new[] { Spr("AxeHud"), Spr("OrcSwordHud"), Spr("SwordHud") };
 		ui.healthBar = Ui<Image>("HealthBar", hud);
 		ui.healthBar.type = Image.Type.Filled;
 		ui.expBar = Ui<Image>("ExpBar", hud);

@@ -685,6 +685,7 @@ public class GameplayUI : MonoBehaviour
 	        {
 	            pause.SetActive(false);
 	            Cursor.visible = false;
+	            gameIsPaused = false;
 	        }else
 	        {
 	            pause.SetActive(true); 

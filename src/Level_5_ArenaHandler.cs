@@ -22,8 +22,7 @@ public class Level_5_ArenaHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The music clip is swapped and restarted on every entry by any collider, before the player
-	/// and one-shot checks.
+	/// The music clip is swapped and restarted with the lock-in, on the player's first entry only.
 	/// </summary>
 	void OnTriggerEnter(Collider col){
         // Makes the lock-in one-shot, so spawners are changed and the lock is enabled only on the

@@ -343,6 +343,7 @@ namespace UnityEngine
 		{
 			Event e = Event.current;
 			Vector3 m = Input.mousePosition;
+			m.y = Screen.height - m.y; // GUI space: y down from the top
 			return e.type == EventType.MouseDown && m.x >= position.x && m.x <= position.x + position.width && m.y >= position.y && m.y <= position.y + position.height;
 		}
 	}
