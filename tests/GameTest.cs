@@ -27,8 +27,8 @@ public abstract class GameTest : IDisposable
 
 	public virtual void Dispose()
 	{
-		Assert.Empty(Debug.errors);
 		Directory.Delete(dir, true);
+		Assert.Empty(Debug.errors);
 	}
 
 	/// <summary>Loads a scene as the engine would and runs its first frame (Start).</summary>
