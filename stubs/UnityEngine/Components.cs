@@ -8,12 +8,10 @@ namespace UnityEngine
 {
 	// ---- assets -------------------------------------------------------------------------------
 	public class Texture : Object { }
-	public class Texture2D : Texture { }
 	public class Sprite : Object { }
 	public class AudioClip : Object { public float length; }
 	public class AnimationClip : Object { public float length; }
 	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-	public class PhysicMaterial : Object { }
 	public class GUISkin : Object { }
 	public class Material : Object
 	{
@@ -24,8 +22,6 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
 		public Material(Shader shader) { this.shader = shader; }
-		public void SetColor(string prop, Color value) { props[prop] = value; if (prop == "_Color") color = value; }
-		public Color GetColor(string prop) { return prop == "_Color" ? color : props.TryGetValue(prop, out object v) ? (Color)v : Color.white; }
 		public void SetFloat(string prop, float value) { props[prop] = value; }
 		public float GetFloat(string prop) { return props.TryGetValue(prop, out object v) ? (float)v : 0f; }
 	}
@@ -37,9 +33,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public int subMeshCount = 1;
 		public int[] GetTriangles(int submesh) { return triangles; }
-		public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 		public Bounds bounds
 		{
 			get
@@ -58,14 +51,11 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material[] m_Materials = { new Material() };
 		public Material material { get { return m_Materials[0]; } set { m_Materials[0] = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return m_Materials; } set { m_Materials = value; } }
-		public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class LineRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
@@ -79,7 +69,6 @@ namespace UnityEngine
 			get { return s_Main ? s_Main : (Camera)Object.FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).gameObject.tag == "MainCamera"); }
 			internal set { s_Main = value; }
 		}
-		public float fieldOfView = 60f;
 		/// <summary>Screen pixels: one world unit a pixel from the screen's centre, in the camera's own axes.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
@@ -89,7 +78,6 @@ namespace UnityEngine
 	}
 	public class Light : Behaviour
 	{
-		public float intensity = 1f;
 		public Color color = Color.white;
 	}
 	public class AudioListener : Behaviour { public static float volume = 1f; }
@@ -112,46 +100,32 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public bool loop;
-		public float startSize = 1f, startSpeed = 1f, startLifetime = 1f, duration = 1f;
+		public float startSpeed = 1f, startLifetime = 1f, duration = 1f;
 		public Color startColor = Color.white;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Emit(int count) { isPlaying = true; }
 	}
 
 	// ---- animation ----------------------------------------------------------------------------
 	public struct AnimatorStateInfo
 	{
-		internal string stateName;
-		public float normalizedTime, length;
-		public bool IsName(string name) { return stateName == name || stateName != null && stateName.EndsWith("." + name); }
-		public int shortNameHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
+		public float length;
 	}
-	public class RuntimeAnimatorController : Object { }
 	/// <summary>Keeps its parameters, speed and current state; nothing is animated.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
-		public bool applyRootMotion;
-		public RuntimeAnimatorController runtimeAnimatorController;
 		internal string state = "";
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void Play(string stateName) { state = stateName; }
 		public void Play(string stateName, int layer) { state = stateName; }
-		public void CrossFade(string stateName, float duration) { state = stateName; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { stateName = state }; }
 	}
 	public class StateMachineBehaviour : Object
 	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
@@ -169,7 +143,6 @@ namespace UnityEngine
 	public struct NavMeshHit { public Vector3 position; public bool hit; public float distance; }
 	public static class NavMesh
 	{
-		public const int AllAreas = -1;
 		/// <summary>The whole ground is walkable: the point itself is on the mesh.</summary>
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
@@ -177,7 +150,7 @@ namespace UnityEngine
 			return true;
 		}
 	}
-	public class NavMeshObstacle : Behaviour { public bool carving; }
+	public class NavMeshObstacle : Behaviour { }
 	/// <summary>Walks its object straight toward its destination at its speed, frame by frame.</summary>
 	public class NavMeshAgent : Behaviour
 	{
@@ -190,13 +163,9 @@ namespace UnityEngine
 		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
 		public bool hasPath { get { return m_HasPath; } }
 		public bool pathPending { get { return false; } }
-		public bool isOnNavMesh { get { return true; } }
-		public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 		public void Stop() { m_Stopped = true; velocity = Vector3.zero; }
 		public void Resume() { m_Stopped = false; }
-		public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
-		public bool Warp(Vector3 position) { transform.position = position; return true; }
 		internal override void EngineUpdate()
 		{
 			if (!m_HasPath || m_Stopped || !enabled) { velocity = Vector3.zero; return; }
@@ -214,40 +183,30 @@ namespace UnityEngine
 	}
 
 	// ---- physics ------------------------------------------------------------------------------
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 	public class Rigidbody : Component
 	{
 		public bool isKinematic, useGravity = true, detectCollisions = true;
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		public Vector3 velocity, angularVelocity;
-		public RigidbodyConstraints constraints;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass; }
+		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass; }
 		public void AddExplosionForce(float force, Vector3 position, float radius)
 		{
 			Vector3 d = transform.position - position;
 			if (!isKinematic && d.magnitude <= radius) velocity += d.normalized * force / mass;
 		}
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards) { AddExplosionForce(force, position, radius); }
-		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards, ForceMode mode) { AddExplosionForce(force, position, radius); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
 		public bool IsSleeping() { return isKinematic || velocity.sqrMagnitude < 0.005f && angularVelocity.sqrMagnitude < 0.005f; }
-		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass; }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
 	}
-	public class Joint : Component { public Rigidbody connectedBody; }
-	public class CharacterJoint : Joint { }
+	public class CharacterJoint : Component { }
 
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public PhysicMaterial material;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
 		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
 		public Bounds bounds { get { return new Bounds(transform.TransformPoint(LocalCenter), Vector3.Scale(transform.lossyScale, LocalSize)); } }
-		public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
 	}
 	public class BoxCollider : Collider
 	{
@@ -273,7 +232,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		internal override Vector3 LocalSize { get { return sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds.size : Vector3.one; } }
 		internal override Vector3 LocalCenter { get { return sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds.center : Vector3.zero; } }
 	}
@@ -281,10 +239,8 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f, height = 2f;
 		public Vector3 center = Vector3.zero;
-		public bool isGrounded = true;
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, height, radius * 2f); } }
 		internal override Vector3 LocalCenter { get { return center; } }
-		public void Move(Vector3 motion) { transform.position += motion; }
 	}
 
 	public class Collision
@@ -298,39 +254,28 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform { get { return collider?.transform; } }
 	}
 
 	/// <summary>Queries answered from the colliders' bounds in the scene.</summary>
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		static IEnumerable<Collider> Colliders(int layerMask)
+		static IEnumerable<Collider> Colliders()
 		{
-			return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+			return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled);
 		}
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
-			return Colliders(layerMask).Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
+			return Colliders().Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
 		}
-		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out RaycastHit hit, -1); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out RaycastHit hit, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, -1); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
-			Collider nearest = Colliders(layerMask).Where(c => c.bounds.Crosses(start, end))
+			Collider nearest = Colliders().Where(c => c.bounds.Crosses(start, end))
 				.OrderBy(c => Vector3.Distance(start, c.bounds.ClosestPoint(start))).FirstOrDefault();
 			if (nearest == null) return false;
-			hitInfo = new RaycastHit { collider = nearest, point = nearest.bounds.ClosestPoint(start), distance = Vector3.Distance(start, nearest.bounds.ClosestPoint(start)) };
+			hitInfo = new RaycastHit { collider = nearest };
 			return true;
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Linecast(origin, origin + direction.normalized * maxDistance, out hitInfo, -1);
 		}
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
@@ -41,8 +40,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 		static KeyCode Parse(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name.Replace(" ", ""), true); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		/// <summary>Buttons of the input settings are held by name by the host; "Fire1" is also the left mouse button.</summary>
 		static bool Button(HashSet<string> set, HashSet<KeyCode> keys, string name)
 		{
@@ -52,10 +49,7 @@ namespace UnityEngine
 		public static bool GetButtonDown(string name) { return Button(buttons, held, name) && !Button(previousButtons, previous, name); }
 		public static bool GetButtonUp(string name) { return !Button(buttons, held, name) && Button(previousButtons, previous, name); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
-		public static bool anyKey { get { return held.Count > 0 || buttons.Count > 0; } }
-		public static bool anyKeyDown { get { return held.Except(previous).Any() || buttons.Except(previousButtons).Any(); } }
 	}
 
 	public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, Used = 12 }
@@ -119,7 +113,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool quitRequested { get; internal set; }
 		public static void LoadLevel(string name) { Scene.pendingLoad = name; }
 		public static void LoadLevel(int index) { Scene.pendingLoad = SceneAt(index) ?? Scene.pendingLoad; }
@@ -143,20 +136,16 @@ namespace UnityEngine
 	{
 		/// <summary>Everything logged since the host's last reset; errors also go to <see cref="errors"/>.</summary>
 		public static readonly List<string> log = new List<string>(), errors = new List<string>();
-		public static bool echo;
 		static void Write(string line, bool error)
 		{
 			log.Add(line);
 			if (error) errors.Add(line);
-			if (echo) Console.Error.WriteLine(line);
 		}
 		public static void Log(object message) { Write(message + "", false); }
-		public static void LogWarning(object message) { Write(message + "", false); }
 		public static void LogError(object message) { Write(message + "", true); }
 		public static void LogException(Exception e) { Write(e.ToString(), true); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Resources

@@ -31,7 +31,6 @@ namespace UnityEngine.EventSystems
 		public GameObject gameObject;
 		public float distance;
 		public int index;
-		public bool isValid { get { return gameObject != null; } }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -108,7 +107,6 @@ namespace UnityEngine.EventSystems
 	{
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 		public static EventFunction<ISubmitHandler> submitHandler = (h, e) => h.OnSubmit(e);
-		public static EventFunction<IPointerClickHandler> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
 		public static EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, e) => h.OnPointerEnter((PointerEventData)e);
 		public static EventFunction<IPointerExitHandler> pointerExitHandler = (h, e) => h.OnPointerExit((PointerEventData)e);
 

@@ -9,11 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
@@ -35,7 +31,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -104,8 +99,6 @@ namespace UnityEngine
 		{
 			get { return m_Active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -186,7 +179,6 @@ namespace UnityEngine
 			return Scene.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Scene.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
@@ -211,7 +203,7 @@ namespace UnityEngine
 			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (Component c in components.ToList())
-				if (c is MonoBehaviour && !c.destroyed) received |= Scene.Call(c, methodName, value, true);
+				if (c is MonoBehaviour && !c.destroyed) received |= Scene.Call(c, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -223,10 +215,6 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parent)
 				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject g in Hierarchy(false).ToList()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 
 	public class Component : Object
@@ -236,7 +224,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -256,7 +243,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
 		public void SendMessageUpwards(string methodName, object value) { gameObject.SendMessageUpwards(methodName, value); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null) { gameObject.BroadcastMessage(methodName, value); }
 
 		// Per-frame work of the engine's own components (an agent walking, a tween moving).
 		internal virtual void EngineUpdate() { }
@@ -273,7 +259,7 @@ namespace UnityEngine
 				if (m_Enabled == value) return;
 				m_Enabled = value;
 				if (gameObject != null && gameObject.inScene && gameObject.activeInHierarchy && awoken)
-					Scene.Call(this, value ? "OnEnable" : "OnDisable", null, false);
+					Scene.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 		internal bool awoken, started;

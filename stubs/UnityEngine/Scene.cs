@@ -55,7 +55,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message on a component; a coroutine-shaped message is started as one.</summary>
-		internal static bool Call(Component c, string name, object value, bool isMessage)
+		internal static bool Call(Component c, string name, object value = null)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, value);
 			if (m == null) return false;
@@ -75,8 +75,8 @@ namespace UnityEngine
 		{
 			if (deferWake > 0 || !(c is Behaviour b) || b.awoken || b.destroyed) return;
 			b.awoken = true;
-			Call(b, "Awake", null, false);
-			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable", null, false);
+			Call(b, "Awake");
+			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
 		}
 
 		internal static void WakeHierarchy(GameObject root)
@@ -102,11 +102,11 @@ namespace UnityEngine
 					if (active)
 					{
 						if (!b.awoken) Wake(b);
-						else if (b.enabled) Call(b, "OnEnable", null, false);
+						else if (b.enabled) Call(b, "OnEnable");
 					}
 					else
 					{
-						if (b.awoken && b.enabled) Call(b, "OnDisable", null, false);
+						if (b.awoken && b.enabled) Call(b, "OnDisable");
 						if (b is MonoBehaviour mb) mb.StopAllCoroutines();
 					}
 				}
@@ -132,8 +132,8 @@ namespace UnityEngine
 			if (c.destroyed) return;
 			if (c is Behaviour b && b.awoken && c.gameObject.activeInHierarchy)
 			{
-				if (b.enabled) Call(b, "OnDisable", null, false);
-				Call(b, "OnDestroy", null, false);
+				if (b.enabled) Call(b, "OnDisable");
+				Call(b, "OnDestroy");
 			}
 			if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
 			if (remove) { c.destroyed = true; c.gameObject.components.Remove(c); }
@@ -294,39 +294,43 @@ namespace UnityEngine
 			return endOfFrame || co.frame < Time.frameCount;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		/// <summary>Scripts on active objects, enabled or not: their coroutines and timed calls run.</summary>
+		static IEnumerable<MonoBehaviour> ActiveScripts()
 		{
 			foreach (GameObject g in objects.ToList())
 				foreach (Component c in g.components.ToList())
-					if (c is MonoBehaviour mb && !mb.destroyed && g.activeInHierarchy)
-						foreach (Coroutine co in mb.coroutines.ToList())
-							if (Due(co, endOfFrame)) Step(co);
+					if (c is MonoBehaviour mb && !mb.destroyed && g.activeInHierarchy) yield return mb;
+		}
+
+		static void RunCoroutines(bool endOfFrame)
+		{
+			foreach (MonoBehaviour mb in ActiveScripts())
+				foreach (Coroutine co in mb.coroutines.ToList())
+					if (Due(co, endOfFrame)) Step(co);
 		}
 
 		internal static void Frame()
 		{
 			foreach (Behaviour b in LiveBehaviours())
-				if (!b.started) { b.started = true; if (b is MonoBehaviour) Call(b, "Start", null, false); }
+				if (!b.started) { b.started = true; if (b is MonoBehaviour) Call(b, "Start"); }
 			foreach (Behaviour b in LiveBehaviours())
 			{
 				if (!b.started) continue;
 				b.EngineUpdate();
-				if (b is MonoBehaviour) { Call(b, "FixedUpdate", null, false); if (!b.destroyed && b.enabled) Call(b, "Update", null, false); }
+				if (b is MonoBehaviour) { Call(b, "FixedUpdate"); if (!b.destroyed && b.enabled) Call(b, "Update"); }
 			}
-			foreach (GameObject g in objects.ToList())
-				foreach (Component c in g.components.ToList())
-					if (c is MonoBehaviour mb && !mb.destroyed && g.activeInHierarchy)
-						foreach (KeyValuePair<string, float> inv in mb.invokes.Where(i => i.Value <= Time.time).ToList())
-						{
-							mb.invokes.Remove(inv);
-							Call(mb, inv.Key, null, false);
-						}
+			foreach (MonoBehaviour mb in ActiveScripts())
+				foreach (KeyValuePair<string, float> inv in mb.invokes.Where(i => i.Value <= Time.time).ToList())
+				{
+					mb.invokes.Remove(inv);
+					Call(mb, inv.Key);
+				}
 			RunCoroutines(false);
-			foreach (Behaviour b in LiveBehaviours()) if (b.started && b is MonoBehaviour) Call(b, "LateUpdate", null, false);
+			foreach (Behaviour b in LiveBehaviours()) if (b.started && b is MonoBehaviour) Call(b, "LateUpdate");
 			foreach (Event e in Event.FrameEvents())
 			{
 				Event.current = e;
-				foreach (Behaviour b in LiveBehaviours()) if (b is MonoBehaviour) Call(b, "OnGUI", null, false);
+				foreach (Behaviour b in LiveBehaviours()) if (b is MonoBehaviour) Call(b, "OnGUI");
 			}
 			Event.current = new Event();
 			// Destroys are done before rendering, so before WaitForEndOfFrame resumes.

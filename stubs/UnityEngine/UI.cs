@@ -11,16 +11,12 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 	public class UnityEvent<T0>
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg); }
 	}
 }
@@ -38,9 +34,7 @@ namespace UnityEngine
 			return Math.Abs(screen.x - p.x) <= sizeDelta.x * s.x / 2 && Math.Abs(screen.y - p.y) <= sizeDelta.y * s.y / 2;
 		}
 	}
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-	public class Canvas : Behaviour { public RenderMode renderMode; }
-	public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
+	public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.UI
@@ -55,7 +49,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 	public class Image : MaskableGraphic
 	{
@@ -65,7 +58,6 @@ namespace UnityEngine.UI
 		float m_FillAmount = 1f;
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 	}
-	public class RawImage : MaskableGraphic { public Texture texture; }
 
 	public class Selectable : UIBehaviour
 	{
@@ -87,7 +79,6 @@ namespace UnityEngine.UI
 		public class SliderEvent : Events.UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
 		public float minValue = 0f, maxValue = 1f;
-		public bool wholeNumbers;
 		float m_Value;
 		public float value
 		{
@@ -95,7 +86,6 @@ namespace UnityEngine.UI
 			set
 			{
 				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers) v = Mathf.Round(v);
 				if (v == m_Value) return;
 				m_Value = v;
 				onValueChanged.Invoke(v);
