@@ -35,14 +35,6 @@ public class Level_2_ScenarioManager : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
-	{
-		if (instance == this)
-		{
-			instance = null;
-		}
-	}
-
 	/// <summary>
 	/// Adds a spawner's total to the enemies of the level.
 	/// </summary>

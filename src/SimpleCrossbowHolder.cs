@@ -19,7 +19,7 @@ public class SimpleCrossbowHolder : MonoBehaviour
 		int tier = Mathf.Clamp(menu.playerRateOfFire, 0, _crossbowTiers.Length - 1);
 		for (int i = 0; i < _crossbowTiers.Length; i++)
 		{
-			if (_crossbowTiers[i] && _crossbowTiers[i].activeSelf != (i == tier))
+			if (_crossbowTiers[i])
 			{
 				_crossbowTiers[i].SetActive(i == tier);
 			}
