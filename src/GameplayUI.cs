@@ -477,7 +477,7 @@ public class GameplayUI : MonoBehaviour
                     }
                     if (_buttons.Length > 0)
                     {
-                        if ((SelectedInt != -1))
+                        if ((SelectedInt != -1) && (SelectedInt < _buttons.Length))
                         {
                             if (SelectedInt < _buttons.Length)
                                         _buttons[SelectedInt].Select();
@@ -677,6 +677,7 @@ public class GameplayUI : MonoBehaviour
 			Cursor.lockState = CursorLockMode.Locked;
 			Cursor.visible = false;
 			InSettingsPage = false;
+			IgnoreRequests = false;
 			SettingsMenu.SetActive(false);
 			Time.timeScale = 1.0f;
 			Cursor.lockState = CursorLockMode.Locked;

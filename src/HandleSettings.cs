@@ -80,7 +80,7 @@ public class HandleSettings : MonoBehaviour
     public void OnValueChangedSelector()
     {
         //Assign every values value and then save it to file
-        FindObjectOfType<vp_FPCamera>().MouseSensitivity = new Vector2(_slider.value, _slider.value);
+        FindObjectOfType<vp_FPCamera>().MouseSensitivity = new Vector2(_slider.value, PlayerPrefs.GetInt("InvertY") == 0 ? _slider.value : _slider.value * (-1));
         // The stored value is truncated to a whole number. A slider at 3.7 is stored as 3, while
         // the camera keeps 3.7 until the next load.
         PlayerPrefs.SetFloat("SensitivitySettings",(int)_slider.value);
@@ -167,7 +167,7 @@ public class HandleSettings : MonoBehaviour
 
 
         //Get sensitivity and assign that
-        FindObjectOfType<vp_FPCamera>().MouseSensitivity = new Vector2(_slider.value, _slider.value);
+        FindObjectOfType<vp_FPCamera>().MouseSensitivity = new Vector2(_slider.value, PlayerPrefs.GetInt("InvertY") == 0 ? _slider.value : _slider.value * (-1));
 
     }
 

@@ -213,7 +213,7 @@ public class PigHandler : MonoBehaviour
 
             // Only shot pigs count as kills; chained pigs inherit the flag.
             PlayerPrefs.SetInt("PigKills", PlayerPrefs.GetInt("PigKills",0)+1);
-            FindObjectOfType<GameplayUI>().killCount++;
+            FindObjectOfType<GameplayUI>().IncreaseKillCount(1);
 
         }
 

@@ -125,8 +125,10 @@ public class HudTests : GameTest
 		ui.IncreaseKillCount(3);
 		ui.IncreaseKillCount(2);
 		ui.DecreaseKillCount(1);
-		Assert.Equal("4", ui._normText.text);
-		Assert.Equal("4", ui._dropShadowText.text);
+		Find<PigHandler>().GoBoomLittlePiggy(true);
+		Assert.Equal(5, ui.killCount);
+		Assert.Equal("5", ui._normText.text);
+		Assert.Equal("5", ui._dropShadowText.text);
 	}
 
 	// ---- J15 Experience
@@ -399,6 +401,12 @@ public class HudTests : GameTest
 		Assert.Equal("ExitPrimary", Selected);
 		Key(KeyCode.RightArrow);
 		Assert.Equal("Health1", Selected);
+		Key(KeyCode.LeftArrow); Key(KeyCode.LeftArrow);
+		Assert.Equal("PlayerMax", Selected);
+		Key(KeyCode.JoystickButton3);
+		Key(KeyCode.JoystickButton7);
+		Assert.True(Paused);
+		Assert.Equal("ResumePrimary", Selected);
 	}
 
 	[Fact]

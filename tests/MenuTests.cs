@@ -242,9 +242,13 @@ public class MenuTests : GameTest
 		Assert.Equal(new Vector2(6.8f, 6.8f), cam.MouseSensitivity);
 		Assert.Equal(Color.white, s.InvertYButton.image.color);
 		Click("InvertY");
+		s._slider.value = 4.5f;
+		Assert.Equal(new Vector2(4.5f, -4.5f), cam.MouseSensitivity);
+		Bind(2, KeyCode.K);
+		Assert.Equal(new Vector2(4.5f, -4.5f), cam.MouseSensitivity);
 		s = OpenSettings();
-		Assert.Equal(6f, s._slider.value);
-		Assert.Equal(new Vector2(6f, -6f), Find<vp_FPCamera>().MouseSensitivity);
+		Assert.Equal(4f, s._slider.value);
+		Assert.Equal(new Vector2(4f, -4f), Find<vp_FPCamera>().MouseSensitivity);
 		Assert.Equal(Color.green, s.InvertYButton.image.color);
 	}
 
@@ -275,7 +279,7 @@ public class MenuTests : GameTest
 		Assert.Null(Obj("SettingsMenu")); Assert.Null(Obj("PauseMenu"));
 		Assert.False(ui.gameIsPaused); Assert.Equal(1f, Time.timeScale); Assert.True(Find<vp_FPCamera>().enabled);
 		Host.Frame(); Host.Press(KeyCode.Escape); Host.Frame();
-		Click("Controls"); Click("SettingsBack");
+		Click("Controls"); Bind(0, KeyCode.L); Click("SettingsBack");
 		Assert.Null(Obj("SettingsMenu")); Assert.False(ui.gameIsPaused); Assert.Equal(1f, Time.timeScale);
 		Host.Frame(); Host.Press(KeyCode.Escape); Host.Frame();
 		Assert.NotNull(Obj("PauseMenu")); Assert.Equal(0f, Time.timeScale);
