@@ -33,8 +33,17 @@ public class vp_DamageHandler : MonoBehaviour
 	}
 }
 
+/// <summary>The player's health: the blow that takes it to 0 reports the death to the game's HUD (GameplayUI.ToggleDeath).</summary>
 public class vp_PlayerDamageHandler : vp_DamageHandler
 {
+	public override void Damage(float damage)
+	{
+		bool alive = m_CurrentHealth > 0.0f;
+		base.Damage(damage);
+		UnityEngine.Object hud = alive && m_CurrentHealth <= 0.0f ? UnityEngine.Object.FindObjectOfType(Type.GetType("GameplayUI, Assembly-CSharp")) : null;
+		if (hud)
+			((Component)hud).SendMessage("ToggleDeath");
+	}
 }
 
 public class vp_FPPlayerDamageHandler : vp_PlayerDamageHandler

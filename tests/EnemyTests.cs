@@ -50,6 +50,7 @@ public class EnemyTests : GameTest
 		Host.Frame();
 		Assert.Equal(a.transform.position, walker._agent.destination);
 		Assert.True(Vector3.Distance(roamer._agent.destination, new Vector3(-40, 0, 0)) <= 5.01f);
+		Assert.Equal(0f, roamer._agent.destination.y);
 		Assert.True(Until(() => walker._agent.destination == b.transform.position));
 		Assert.True(Vector3.Distance(walker.transform.position, a.transform.position) < 0.1f);
 		Assert.True(Until(() => walker._agent.destination == a.transform.position));
@@ -240,6 +241,7 @@ public class EnemyTests : GameTest
 		Assert.Equal(95f, Hp);
 		Assert.Equal(95, orc._health);
 		Assert.InRange(Count("Bacon(Clone)") + Count("Sausage(Clone)"), 20, 40);
+		Assert.All(UnityEngine.Object.FindObjectsOfType<Rigidbody>().Where(r => r.name != "Ragdoll"), r => Assert.True(r.velocity.y > 0));
 		Assert.Equal(new[] { 0, 0, 1, 0 }, new[] { PlayerPrefs.GetInt("PigKills"), ui.killCount, Stat("PigBoomCount"), spawner._unitCount });
 	}
 

@@ -232,8 +232,8 @@ public class HudTests : GameTest
 		var cp = Checkpoints();
 		Host.Trigger(cp, PlayerCol);
 		var hurt = Find<vp_FPPlayerDamageHandler>();
-		hurt.m_CurrentHealth = 10;
-		ui.ToggleDeath();
+		hurt.Damage(150);
+		hurt.Damage(5);
 		Assert.True(ui.deathScreen.activeSelf);
 		Assert.False(ui.pause.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
@@ -248,6 +248,9 @@ public class HudTests : GameTest
 		Assert.True(Find<vp_FPCamera>().enabled);
 		Key(KeyCode.Escape);
 		Assert.True(Paused);
+		Key(KeyCode.Escape);
+		hurt.Damage(100);
+		Assert.True(ui.deathScreen.activeSelf);
 	}
 
 	[Theory]

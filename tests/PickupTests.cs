@@ -514,9 +514,9 @@ public class PickupTests : GameTest
 	[Fact]
 	public void J53_Cursors_Unset_LogsError_RemovesItself()
 	{
-		Host.Build(() => Add<CursorInputModule>("Events"));
+		Host.Build(() => Add<UnityEngine.EventSystems.EventSystem>("Events").gameObject.AddComponent<CursorInputModule>());
 		Host.Frame();
-		Assert.Contains("Set the game objects in the cursor module.", Debug.errors);
+		Assert.Equal(new[] { "Set the game objects in the cursor module." }, Debug.errors);
 		Host.Frame();
 		Assert.Null(Obj("Events"));
 		Debug.errors.Clear();

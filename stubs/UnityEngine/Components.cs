@@ -143,15 +143,16 @@ namespace UnityEngine
 	public struct NavMeshHit { public Vector3 position; public bool hit; public float distance; }
 	public static class NavMesh
 	{
-		/// <summary>The whole ground is walkable: the point itself is on the mesh.</summary>
+		/// <summary>The navmesh is the whole ground, the plane y = 0: the nearest point on it lies straight below or above.</summary>
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, hit = true };
-			return true;
+			float distance = Mathf.Abs(sourcePosition.y);
+			hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z), hit = distance <= maxDistance, distance = distance };
+			return hit.hit;
 		}
 	}
 	public class NavMeshObstacle : Behaviour { }
-	/// <summary>Walks its object straight toward its destination at its speed, frame by frame.</summary>
+	/// <summary>Walks its object straight toward its destination at its speed, frame by frame, on the navmesh's ground.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f, stoppingDistance, radius = 0.5f, height = 2f, angularSpeed = 120f, acceleration = 8f;
@@ -160,7 +161,7 @@ namespace UnityEngine
 		Vector3 m_Destination;
 		public Vector3 velocity { get; set; }
 		public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
-		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
+		public bool SetDestination(Vector3 target) { m_Destination = new Vector3(target.x, 0f, target.z); m_HasPath = true; return true; }
 		public bool hasPath { get { return m_HasPath; } }
 		public bool pathPending { get { return false; } }
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
@@ -169,7 +170,7 @@ namespace UnityEngine
 		internal override void EngineUpdate()
 		{
 			if (!m_HasPath || m_Stopped || !enabled) { velocity = Vector3.zero; return; }
-			Vector3 from = transform.position, to = m_Destination;
+			Vector3 from = new Vector3(transform.position.x, 0f, transform.position.z), to = m_Destination;
 			float dist = Vector3.Distance(from, to);
 			if (dist <= stoppingDistance) { velocity = Vector3.zero; return; }
 			// Speeds up, turns and brakes at its acceleration, as the engine's agent does.
@@ -192,7 +193,7 @@ namespace UnityEngine
 		public void AddExplosionForce(float force, Vector3 position, float radius)
 		{
 			Vector3 d = transform.position - position;
-			if (!isKinematic && d.magnitude <= radius) velocity += d.normalized * force / mass;
+			if (!isKinematic && (radius == 0f || d.magnitude <= radius)) velocity += d.normalized * force / mass;
 		}
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards) { AddExplosionForce(force, position, radius); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }

@@ -62,10 +62,14 @@ namespace UnityEngine.EventSystems
 					raycastResults.Add(new RaycastResult { gameObject = g.gameObject, index = raycastResults.Count });
 		}
 
+		BaseInputModule m_CurrentInputModule;
+		/// <summary>A module found on this frame becomes the current one, and is processed from the next frame on.</summary>
 		void Update()
 		{
 			BaseInputModule module = GetComponent<BaseInputModule>();
-			if (module != null && module.isActiveAndEnabled) module.Process();
+			if (module == null || !module.isActiveAndEnabled) return;
+			if (module != m_CurrentInputModule) m_CurrentInputModule = module;
+			else module.Process();
 		}
 	}
 
