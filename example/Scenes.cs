@@ -7,14 +7,16 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The game's scenes as the engine would load them: their objects, fields and button wiring, built
-/// by name (scenes are not written). Build order: MainMenu_Level_1 (0), Level_1 (1),
-/// BreakBetweenLevels (2). The example holds one level, so Level_1's exit leads back to the menu.
+/// by name (scenes are not written). Build order: MainMenu_Level_1 (0), Level_1 (1), Level_2 (2),
+/// BreakBetweenLevels (3). As the game's order has it, a new game (level 1) comes through the break,
+/// Level_1's exit goes on to Level_2 (an even level, which Continue loads by index), and Level_2's
+/// exit, the last one, shows the credits.
 /// </summary>
 public static class Scenes
 {
 	public static void Register()
 	{
-		Host.SetScenes(("MainMenu_Level_1", (Action)MainMenu), ("Level_1", (Action)Level1), ("BreakBetweenLevels", (Action)BreakBetweenLevels));
+		Host.SetScenes(("MainMenu_Level_1", (Action)MainMenu), ("Level_1", (Action)Level1), ("Level_2", (Action)Level2), ("BreakBetweenLevels", (Action)BreakBetweenLevels));
 	}
 
 	public static void MainMenu()
@@ -49,7 +51,12 @@ public static class Scenes
 		story.ClickToContinue = true;
 	}
 
-	public static void Level1()
+	public static void Level1() { Level(2, "Level_2"); }
+
+	public static void Level2() { Level(-1, "MainMenu_Level_1"); }
+
+	/// <summary>A level: its exit's levelToLoad (-1: the last, credits) and the scene its summary goes on to.</summary>
+	static void Level(int levelToLoad, string nextLevel)
 	{
 		AudioSource music = Essentials("LevelMusic");
 		GameObject player = Player();
@@ -58,10 +65,10 @@ public static class Scenes
 		GameObject exitObject = Obj("LevelExit", null, 0, 0, 50);
 		exitObject.AddComponent<BoxCollider>().isTrigger = true;
 		SceneManager exit = exitObject.AddComponent<SceneManager>();
-		exit.levelToLoad = 2;
+		exit.levelToLoad = levelToLoad;
 		exit.MaxToKill = 3;
 		exit.preserveOnLoad = new GameObject[0];
-		exit.nextLevelByString = "MainMenu_Level_1";
+		exit.nextLevelByString = nextLevel;
 		Summary(ui, exit);
 
 		GameObject gate = Obj("KeyStoneExit", null, 0, 0, 45);
@@ -85,17 +92,19 @@ public static class Scenes
 		spawner._maxAlive = 3;
 		GameObject totem = Obj("Totem", spawnerObject.transform, 4, 0, 0);
 		totem.AddComponent<MeshCollider>();
-		Totem_DamageHandler totemDamage = totem.AddComponent<Totem_DamageHandler>();
-		totemDamage._mRend = totem.AddComponent<MeshRenderer>();
+		MeshRenderer totemRenderer = totem.AddComponent<MeshRenderer>();
 		DisableSpawner disable = totem.AddComponent<DisableSpawner>();
-		disable._dmg = totemDamage;
 		disable.SpawnerstoMonitor = new[] { spawnerObject };
 		disable.maxKillCount = 3;
 		disable._bottomvalue = -2;
 		disable._Effect = Obj("TotemEffect", totem.transform);
 		disable._SpawnCore = Obj("TotemCore", totem.transform, 0, 2, 0);
 		disable._ChildMeshRend = disable._SpawnCore.AddComponent<MeshRenderer>();
-		Obj("TotemParticles", totem.transform).AddComponent<ParticleSystem>();
+		// The damage handler fades the colours only beside its own particle system.
+		GameObject particles = Obj("TotemParticles", totem.transform);
+		particles.AddComponent<ParticleSystem>();
+		disable._dmg = particles.AddComponent<Totem_DamageHandler>();
+		disable._dmg._mRend = totemRenderer;
 
 		Pig(Obj("Pig", null, 25, 0, -25));
 		GameObject health = Obj("HealthPickup", null, 4, 0, 6);

@@ -19,13 +19,8 @@ public class LoadLevelCSharp : MonoBehaviour
 
 		// CurrentLevel is the build index of the level to play next (the summary stores
 		// loadedLevel + 1, a new game has none and starts at 1). ContinueGame sends the odd
-		// levels here and loads the even ones itself. In a story scene that is itself the saved
-		// level, the next one comes after it. 14 wraps back to 1, as in ContinueGame.
+		// levels here and loads the even ones itself. 14 wraps back to 1, as in ContinueGame.
 		int level = PlayerPrefs.GetInt("CurrentLevel", 1);
-		if (level == Application.loadedLevel)
-		{
-			level++;
-		}
 		if (level < 1 || level == 14)
 		{
 			level = 1;

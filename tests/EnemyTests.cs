@@ -459,6 +459,7 @@ public class EnemyTests : GameTest
 		Kill(ws[1]); Host.Frame(); Kill(ws[2]);
 		Host.Run(1);
 		Assert.True(core.localPosition.y < y);
+		Assert.Equal(1f - 3 * 0.014f, Obj("Totem").GetComponent<MeshRenderer>().material.color.b, 3);
 		Assert.Equal(new[] { 3, 3, 1 }, new[] { totem.cureentKillCount, totem._dmg.damagerec, Find<KeyStoneExitHandler>().SpawnersDown });
 		Assert.Equal(15f, spawner._spawnRate);
 		Assert.Null(Obj("TotemParticles"));

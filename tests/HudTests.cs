@@ -370,8 +370,8 @@ public class HudTests : GameTest
 	[Fact]
 	public void J21_LastExit_ShowsCredits_MenuButtonLoadsMenu()
 	{
-		Level();
-		Find<SceneManager>().levelToLoad = -1;
+		Load("Level_2");
+		ui = Find<GameplayUI>();
 		Host.Trigger(Obj("LevelExit"), PlayerCol);
 		Assert.True(ui.Credits.activeSelf);
 		Assert.False(ui.levelSummary.activeSelf);

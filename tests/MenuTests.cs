@@ -114,18 +114,19 @@ public class MenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(3, "BreakBetweenLevels", 3)]
-	[InlineData(4, "Level_4", 4)]
+	[InlineData(1, "BreakBetweenLevels", 1)]
+	[InlineData(2, "Level_2", 2)]
 	[InlineData(14, "BreakBetweenLevels", 1)]
 	[InlineData(0, "MainMenu_Level_1", 0)]
 	public void J4_ContinueGame_LevelToScene(int level, string scene, int after)
 	{
-		Host.SetScenes(("MainMenu_Level_1", Scenes.MainMenu), ("Level_1", Scenes.Level1), ("BreakBetweenLevels", Scenes.BreakBetweenLevels), ("Level_3", () => { }), ("Level_4", () => { }));
 		Load("MainMenu_Level_1");
 		if (level == 0) PlayerPrefs.DeleteKey("CurrentLevel"); else PlayerPrefs.SetInt("CurrentLevel", level);
 		Find<MainGameMenuHandler>()._cntbutn.GetComponent<Button>().onClick.Invoke(); Host.Frame();
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(after, PlayerPrefs.GetInt("CurrentLevel"));
+		Host.Run(1);
+		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -171,7 +171,7 @@ public class PickupTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(n + 1, click.playCount);
 		Host.Frame();
-		Assert.Equal("MainMenu_Level_1", Application.loadedLevelName);
+		Assert.Equal("Level_2", Application.loadedLevelName);
 		Assert.Equal(0f, LevelSystem.LevelTime);
 		Assert.NotNull(Obj("Keep"));
 	}
