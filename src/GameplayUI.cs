@@ -479,7 +479,6 @@ public class GameplayUI : MonoBehaviour
                     {
                         if ((SelectedInt != -1) && (SelectedInt < _buttons.Length))
                         {
-                            if (SelectedInt < _buttons.Length)
                                         _buttons[SelectedInt].Select();
                         }
                         else

@@ -40,7 +40,9 @@ public class vp_PlayerDamageHandler : vp_DamageHandler
 	{
 		bool alive = m_CurrentHealth > 0.0f;
 		base.Damage(damage);
-		UnityEngine.Object hud = alive && m_CurrentHealth <= 0.0f ? UnityEngine.Object.FindObjectOfType(Type.GetType("GameplayUI, Assembly-CSharp")) : null;
+		if (!alive || m_CurrentHealth > 0.0f)
+			return;
+		UnityEngine.Object hud = UnityEngine.Object.FindObjectOfType(Type.GetType("GameplayUI, Assembly-CSharp"));
 		if (hud)
 			((Component)hud).SendMessage("ToggleDeath");
 	}

@@ -147,9 +147,10 @@ namespace UnityEngine
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			float distance = Mathf.Abs(sourcePosition.y);
-			hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z), hit = distance <= maxDistance, distance = distance };
+			hit = new NavMeshHit { position = OnGround(sourcePosition), hit = distance <= maxDistance, distance = distance };
 			return hit.hit;
 		}
+		internal static Vector3 OnGround(Vector3 point) { return new Vector3(point.x, 0f, point.z); }
 	}
 	public class NavMeshObstacle : Behaviour { }
 	/// <summary>Walks its object straight toward its destination at its speed, frame by frame, on the navmesh's ground.</summary>
@@ -161,16 +162,16 @@ namespace UnityEngine
 		Vector3 m_Destination;
 		public Vector3 velocity { get; set; }
 		public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
-		public bool SetDestination(Vector3 target) { m_Destination = new Vector3(target.x, 0f, target.z); m_HasPath = true; return true; }
+		public bool SetDestination(Vector3 target) { m_Destination = NavMesh.OnGround(target); m_HasPath = true; return true; }
 		public bool hasPath { get { return m_HasPath; } }
 		public bool pathPending { get { return false; } }
-		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
+		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(NavMesh.OnGround(transform.position), m_Destination) : 0f; } }
 		public void Stop() { m_Stopped = true; velocity = Vector3.zero; }
 		public void Resume() { m_Stopped = false; }
 		internal override void EngineUpdate()
 		{
 			if (!m_HasPath || m_Stopped || !enabled) { velocity = Vector3.zero; return; }
-			Vector3 from = new Vector3(transform.position.x, 0f, transform.position.z), to = m_Destination;
+			Vector3 from = NavMesh.OnGround(transform.position), to = m_Destination;
 			float dist = Vector3.Distance(from, to);
 			if (dist <= stoppingDistance) { velocity = Vector3.zero; return; }
 			// Speeds up, turns and brakes at its acceleration, as the engine's agent does.
