@@ -178,9 +178,9 @@ public class ChickenHandler : MonoBehaviour {
 		timer=chickTime+1;
 		ChickenHits--;
 		GetComponent<AudioSource>().PlayOneShot(_clipHit);
-		// Each hit lowers ChickenHits by one; the chicken dies when it reaches zero or below. A
-		// boss death also unlocks the Steam achievement and activates its minions.
-		if(ChickenHits<=0){
+		// Each hit lowers ChickenHits by one; the chicken dies, once, when it reaches zero or below.
+		// A boss death also unlocks the Steam achievement and activates its minions.
+		if(ChickenHits<=0 && !_animator.GetBool("Dead")){
 			
 			_animator.SetBool("Walk",false);				
 			_animator.SetBool("PeckWalk",false);

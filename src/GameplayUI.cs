@@ -257,6 +257,7 @@ public class GameplayUI : MonoBehaviour
             {
                 sfx[i] = sfx[sfx.Count - 1];
                 sfx.RemoveAt(sfx.Count - 1);
+                i--;
             }
             else sfx[i].volume = _slider2.value;
 
@@ -337,13 +338,14 @@ public class GameplayUI : MonoBehaviour
 
     /// <summary>
     /// Rebuilds _buttons into fixed slots by name so gamepad navigation has a stable order. The
-    /// slot map is listed below. Any name that matches no slot leaves its slot null.
+    /// slot map is listed below. A button whose name matches no slot is left out, and so is an
+    /// empty slot.
     /// </summary>
     void SortAttrbuteMenu()
     {
         if (_buttons.Length < 10)
             return;
-        Button[] temp = new Button[_buttons.Length];
+        Button[] temp = new Button[24];
           
         //[0] = Exit.
         //[1] = Health1
@@ -446,7 +448,7 @@ public class GameplayUI : MonoBehaviour
                 else if (_buttons[i].name.Contains("PlayerMax"))
                     temp[23] = _buttons[i];
             }
-            _buttons = temp;
+            _buttons = System.Array.FindAll(temp, b => b != null);
         }
     }
 
@@ -484,7 +486,8 @@ public class GameplayUI : MonoBehaviour
                         else
                         {
                             // With nothing selected yet, the first button whose name contains
-                            // "Primary" becomes the starting selection.
+                            // "Primary" becomes the starting selection, else the first button.
+                            SelectedInt = 0;
                             for (int i = 0; i < _buttons.Length; i++)
                                 if (_buttons[i].name.Contains("Primary"))
                                 {
@@ -958,9 +961,10 @@ public class GameplayUI : MonoBehaviour
         int currentNum = PlayerPrefs.GetInt("CurrentLevel");
         SteamUserStats.SetAchievement("SurviveLevel" + tempnum);
         SteamUserStats.StoreStats();
-        // CurrentLevel first takes the build index. The switch then replaces it with the next
-        // level number only when that is higher than the value stored before.
-        PlayerPrefs.SetInt("CurrentLevel", Application.loadedLevel);
+        // CurrentLevel first takes the build index, unless the stored level is further on. The
+        // switch then replaces it with the next level number only when that is higher than the
+        // value stored before.
+        PlayerPrefs.SetInt("CurrentLevel", Mathf.Max(currentNum, Application.loadedLevel));
 
         switch (levelnum)
         {
@@ -1051,10 +1055,11 @@ public class GameplayUI : MonoBehaviour
         TogglePause();
         pause.SetActive(false);
         inSummary = true;
+        // LevelTime adds the time since this scene loaded, so totals build up across loads. It is
+        // added before the tally starts, since the tally shows it at once.
+        LevelSystem.LevelTime += Time.timeSinceLevelLoad;
        FindObjectOfType<LevelSummaryManager>().ForcefulDraw();
         levelSummary.SetActive(!levelSummary.activeInHierarchy);
-        // LevelTime adds the time since this scene loaded, so totals build up across loads.
-        LevelSystem.LevelTime += Time.timeSinceLevelLoad;
         Time.timeScale = 0.0f;
     }
 

@@ -81,9 +81,7 @@ public class HandleSettings : MonoBehaviour
     {
         //Assign every values value and then save it to file
         FindObjectOfType<vp_FPCamera>().MouseSensitivity = new Vector2(_slider.value, PlayerPrefs.GetInt("InvertY") == 0 ? _slider.value : _slider.value * (-1));
-        // The stored value is truncated to a whole number. A slider at 3.7 is stored as 3, while
-        // the camera keeps 3.7 until the next load.
-        PlayerPrefs.SetFloat("SensitivitySettings",(int)_slider.value);
+        PlayerPrefs.SetFloat("SensitivitySettings",_slider.value);
 
         PlayerPrefs.Save();
         FindObjectOfType<OrcSlayerSaveSystem>().WriteDetailsToFile();
@@ -251,7 +249,7 @@ public class HandleSettings : MonoBehaviour
         _middleLabels[16].text = "[" + PlayerPrefs.GetString("CycleBoltontrolJoystick") + "]";
         _middleLabels[17].text = "[" + PlayerPrefs.GetString("TorchJoystick") + "]";
 
-        // Restores the truncated whole-number sensitivity saved by OnValueChangedSelector.
+        // Restores the sensitivity saved by OnValueChangedSelector.
         _slider.value = PlayerPrefs.GetFloat("SensitivitySettings");
 		
 		// Uses the same rule as InvertY, where a stored 0 means not inverted, so the camera and
@@ -431,7 +429,8 @@ public class HandleSettings : MonoBehaviour
                     if (DoIContainKey(KeyCode.Mouse0) == false)
                     {
                         AssignKeyToSystem(KeyCode.Mouse0);
-                        vp_Input.ChangeButtonKey("Attack", KeyCode.Mouse0, false);
+                        if (buttonAmMonitoring == 0)
+                            vp_Input.ChangeButtonKey("Attack", KeyCode.Mouse0, false);
                         _middleLabels[buttonAmMonitoring].text = "[" + KeyCode.Mouse0 + "]";
                         WaitingForKeyPress = false;
                         timeWaiter = 0;

@@ -193,18 +193,22 @@ public class LevelSummaryManager : MonoBehaviour
         PlayerPrefs.SetInt("HeadShots", PlayerPrefs.GetInt("HeadShots", 0) + _headshotCount);
         PlayerPrefs.SetInt("HeadKills", PlayerPrefs.GetInt("HeadKills", 0) + _headshotCountKill);
         FindObjectOfType<GameplayUI>().UploadLeaderboard();
-        // Stores the build index of the next scene as the level to resume from.
-        PlayerPrefs.SetInt("CurrentLevel", Application.loadedLevel + 1);
+        // Stores the build index of the next scene as the level to resume from, unless the stored
+        // level is further on.
+        PlayerPrefs.SetInt("CurrentLevel", Mathf.Max(PlayerPrefs.GetInt("CurrentLevel"), Application.loadedLevel + 1));
         FindObjectOfType<GameplayUI>().GetComponent<OrcSlayerSaveSystem>().WriteDetailsToFile();
     }
 	// Update is called once per frame
 	void Update ()
     {
        
-        // While the summary is up, the time labels show the live time since load. TickTock, the
-        // skip and JustDoIt replace it with LevelSystem.LevelTime.
-        _time.text = ConvertToHumanReadableTime((int)Time.timeSinceLevelLoad);
-        _timeDropShadow.text = ConvertToHumanReadableTime((int)Time.timeSinceLevelLoad);
+        // During play the time labels show the live time since load. The summary stops time, and
+        // the labels then keep LevelSystem.LevelTime as TickTock, the skip and JustDoIt set it.
+        if (Time.timeScale > 0)
+        {
+            _time.text = ConvertToHumanReadableTime((int)Time.timeSinceLevelLoad);
+            _timeDropShadow.text = ConvertToHumanReadableTime((int)Time.timeSinceLevelLoad);
+        }
         // Skip path: a held Fire1 during the tally fills every label with its final value at once.
         // The work then matches the end of TickTock, plus an analytics event and a pause.
         if (Input.GetButton("Fire1") && !once)
@@ -294,7 +298,7 @@ public class LevelSummaryManager : MonoBehaviour
             // Freezes game time after the skip. The tally itself keeps working because its waits
             // use real time.
             Time.timeScale = 0;
-            PlayerPrefs.SetInt("CurrentLevel", Application.loadedLevel + 1);
+            PlayerPrefs.SetInt("CurrentLevel", Mathf.Max(PlayerPrefs.GetInt("CurrentLevel"), Application.loadedLevel + 1));
             FindObjectOfType<GameplayUI>().GetComponent<OrcSlayerSaveSystem>().WriteDetailsToFile();
         }
     }
@@ -331,6 +335,7 @@ public class LevelSummaryManager : MonoBehaviour
     /// </summary>
     public void JustDoIt() {
         StopAllCoroutines();
+        once = true;
         _time.text = ConvertToHumanReadableTime((int)LevelSystem.LevelTime);
         _timeDropShadow.text = ConvertToHumanReadableTime((int)LevelSystem.LevelTime);
         _kills.text = "" + _killsCount;
@@ -406,7 +411,7 @@ public class LevelSummaryManager : MonoBehaviour
         PlayerPrefs.SetInt("HeadKills", PlayerPrefs.GetInt("HeadKills", 0) + _headshotCountKill);
         FindObjectOfType<GameplayUI>().UploadLeaderboard();
         Time.timeScale = 0;
-        PlayerPrefs.SetInt("CurrentLevel", Application.loadedLevel + 1);
+        PlayerPrefs.SetInt("CurrentLevel", Mathf.Max(PlayerPrefs.GetInt("CurrentLevel"), Application.loadedLevel + 1));
         FindObjectOfType<GameplayUI>().GetComponent<OrcSlayerSaveSystem>().WriteDetailsToFile();
     }
     public struct _simpleStruct{

@@ -37,6 +37,7 @@ public class NecroArea : MonoBehaviour {
 
 			_source.clip = _clip;
 			_source.Play ();
+			Destroy (this);
 		} 
 
 	}

@@ -32,7 +32,9 @@ public class NecroSpawner : MonoBehaviour {
 
 	public void DeactivateAllSpawners(){
 	
-		// Only the shield is hidden here; spawners that were activated stay active.
+		// The shield is hidden and every spawner is switched off again.
 		_Shield.SetActive (false);
+		foreach (GameObject go in _listOfSpawners)
+			go.SetActive (false);
 	}
 }

@@ -32,6 +32,7 @@ public class OrcSlayerSaveSystem : MonoBehaviour {
 		PlayerPrefs.DeleteAll ();
 		StreamReader reader=new StreamReader (Application.dataPath + "/"+File_Name);
 	    string theLineOfText = reader.ReadToEnd ();
+		reader.Close ();
 
 		// Text containing the root name is taken as plain XML. Anything else goes through the same
 		// EncryptDecrypt call used when writing.
@@ -151,8 +152,6 @@ public class OrcSlayerSaveSystem : MonoBehaviour {
 		PlayerPrefs.SetFloat ("MainMenuMusic", menuMusic);
 		PlayerPrefs.SetFloat ("SFXMusic", sfxMusic);
 		PlayerPrefs.SetInt ("DifSettings", gameDificulty);
-
-		reader.Close ();
 		
 	}
 

@@ -45,6 +45,7 @@ public class ParentCollisionHandler : MonoBehaviour
 			case DamageArea.ArmLeft:
 				FindObjectOfType<LevelSummaryManager> ()._armshotCount++;
 				limbHits++;
+				damage -= (damage / 10);
 				break;
 			// Shoulders count as arm shots but add no limbHits and keep full damage.
 			case DamageArea.ShoulderLeft:

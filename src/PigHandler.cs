@@ -148,11 +148,12 @@ public class PigHandler : MonoBehaviour
             Debug.DrawLine(transform.position, _player.transform.position, Color.red);
 
 
-            // Keeps Play restarting every frame while in range.
+            // The charge sound starts once, when the pig first comes in range.
             if (Vector3.Distance(transform.position, _player.transform.position) < _expRange)
             {
 
-                _charging.Play();
+                if (!Exploding)
+                    _charging.Play();
 
 				Exploding = true;
 

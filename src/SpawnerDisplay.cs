@@ -38,13 +38,13 @@ public class SpawnerDisplay : MonoBehaviour
         {
             Destroy(_spawnerModel);
         }
-        // Expects at least two children, the marker group and the model, and throws otherwise. The
-        // stale marker group is removed; if it is not child 0, child 1 is assumed to be it.
+        // The stale marker group is removed; if it is not child 0, child 1 is assumed to be it. A
+        // fresh spawner has only its model and nothing is removed.
         if (transform.GetChild(0).gameObject.name.Contains("Markers"))
         {
             DestroyImmediate(transform.GetChild(0).gameObject);
         }
-        else
+        else if (transform.childCount > 1)
         {
             DestroyImmediate(transform.GetChild(1).gameObject);
         }

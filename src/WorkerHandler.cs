@@ -178,6 +178,10 @@ public class WorkerHandler : MonoBehaviour
 			_childAnimator = GetComponent<Animator>();
 		}
 		
+		if( !_agent ) {
+			_agent = GetComponent<NavMeshAgent>();
+		}
+		
 		if (DancingOrc) {
 			_childAnimator.SetBool("Dancing", true);
 			_agent.velocity = Vector3.zero;
@@ -186,10 +190,6 @@ public class WorkerHandler : MonoBehaviour
 		}
 				
 		_startpos = this.transform.position;
-		
-		if( !_agent ) {
-			_agent = GetComponent<NavMeshAgent>();
-		}
 		
 		// _speed must be read before the speed is zeroed below. StopSummoning and the hurt
 		// coroutine restore the agent to this value.
@@ -803,9 +803,10 @@ public class WorkerHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The spawner slot and the kill count are updated at once. The corpse is removed after 4 s,
-	/// taking the whole object if there is a separate ragdoll, or otherwise the parent of this
-	/// transform; KeyDrop is told then, so its end-of-frame count no longer finds this orc.
+	/// The spawner slot and the kill count are updated at once. The corpse is removed after 4 s (a
+	/// dancing orc's after 10 s, once its three skullers are out), taking the whole object if there
+	/// is a separate ragdoll, or otherwise the parent of this transform; KeyDrop is told then, so
+	/// its end-of-frame count no longer finds this orc.
 	/// </summary>
 	IEnumerator CorpseFade() {
 		
@@ -815,12 +816,12 @@ public class WorkerHandler : MonoBehaviour
 		
 		FindObjectOfType<GameplayUI>().IncreaseKillCount( 1 );
 		
-		yield return new WaitForSeconds( 4.0f );
+		yield return new WaitForSeconds( DancingOrc ? 10.0f : 4.0f );
 	Collider[] cols = GetComponentsInChildren<BoxCollider>();
 	for( int i = 0; i < cols.Length; i++ ) {
 			if (cols[i].GetComponent<GlobalColliderController>() && cols[i].GetComponent<GlobalColliderController>()._damageType == ParentCollisionHandler.DamageArea.Body) {
 							if (CorpseFadeParticle) {
-			Instantiate( CorpseFadeParticle, cols[i].transform.position, new Quaternion(0, 0, 0, 0 ) );
+			Instantiate( CorpseFadeParticle, cols[i].transform.position, Quaternion.identity );
 							}
 			}
 	}

@@ -112,7 +112,7 @@ public class EnemyTests : GameTest
 		Host.Run(4.9f);
 		Assert.True(Anim(w).GetBool("Summon"));
 		Host.Run(0.2f);
-		Assert.False(shield.activeSelf);
+		Assert.False(shield.activeSelf || portal.activeSelf);
 		Assert.False(Anim(w).GetBool("Summon"));
 		Assert.Equal(w._speed, w._agent.speed);
 	}
@@ -123,6 +123,7 @@ public class EnemyTests : GameTest
 	[InlineData(Area.Crotch, 1, 10, 20, "_crotchShotCount", 0, "_crotchShotCountKill")]
 	[InlineData(Area.LegLeft, 2, 20, 17, "_limbshotCount", 2, "_limbshotCountKill")]
 	[InlineData(Area.HandRight, 1, 20, 18, "_armshotCount", 1, "_armshotCountKill")]
+	[InlineData(Area.ArmLeft, 1, 20, 18, "_armshotCount", 1, "_armshotCountKill")]
 	[InlineData(Area.ShoulderLeft, 2, 20, 20, "_armshotCount", 0, "_armshotCountKill")]
 	[InlineData(Area.Body, 1, 20, 20, "_torsoShotCount", 0, "_torsoShotCountKill")]
 	public void J29_SendDamage_AreaMultiplier_Counts(Area area, int hits, int dmg, int dealt, string shots, int limb, string kills)
@@ -227,6 +228,21 @@ public class EnemyTests : GameTest
 		Assert.Equal(1, sum._killsCount);
 	}
 
+	[Fact]
+	public void J29_DancingOrc_AgentLookedUp_DeathSpawnsThreeSkullers()
+	{
+		World(new Vector3(0, 0, 40));
+		var skuller = Host.Prefab("Skuller");
+		var w = Orc("Dancer", Vector3.zero, o => { o.DancingOrc = true; o.DancingSkullerPrefab = skuller; C<Animator>(o._ragDolledObject); });
+		Host.Frame();
+		Assert.True(Anim(w).GetBool("Dancing"));
+		Kill(w);
+		Host.Run(9.5f);
+		Assert.Equal(3, Count("Skuller(Clone)"));
+		Host.Run(1);
+		Assert.Null(Obj("Dancer"));
+	}
+
 	// ---- J30 Pig
 	[Fact]
 	public void J30_Pig_ExplodesNearPlayer_HurtsOnce_NoKill()
@@ -285,6 +301,7 @@ public class EnemyTests : GameTest
 		Assert.Equal(98f, Hp);
 		Obj("Wing").GetComponent<ChickenCallToParent>().HitChicken();
 		Assert.True(anim.GetBool("Dead"));
+		Obj("Wing").GetComponent<ChickenCallToParent>().HitChicken();
 		Assert.Equal(1, ui.ChickenKilled);
 		Host.Run(1.7f);
 		Assert.True(c == null);

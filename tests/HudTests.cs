@@ -317,9 +317,11 @@ public class HudTests : GameTest
 	[InlineData("tally")]
 	[InlineData("fire1")]
 	[InlineData("justdoit")]
+	[InlineData("tally+justdoit")]
 	public void J20_Summary_SkipAndJustDoIt_SameFinalLabels_SaveOnce(string route)
 	{
 		var m = Tally(3);
+		PlayerPrefs.SetInt("CurrentLevel", 5);
 		LevelSystem.LevelTime = 3720;
 		if (route == "justdoit") { m.PopulateFromStruct(m.ReturnValsForMe()); m._killsCount = 3; m.JustDoIt(); Assert.Equal("62:00", m._time.text); }
 		else
@@ -327,14 +329,16 @@ public class HudTests : GameTest
 			Host.Trigger(Obj("LevelExit"), PlayerCol);
 			Host.Run(1);
 			if (route == "fire1") { Host.PressButton("Fire1"); Host.Frame(); Assert.Equal("62:05", m._time.text); }
+			if (route == "tally+justdoit") m.JustDoIt();
 		}
 		Host.Run(10);
 		Host.PressButton("Fire1");
 		Host.Run(1);
-		Assert.Equal("00:05,00:05,3,3,2,2,3,3,1,1,0,0,1,1,1,1,2,2,0,0,0,0,0,0,,", Labels(m));
+		Assert.Equal((route == "justdoit" ? "62:00,62:00," : "62:05,62:05,") + "3,3,2,2,3,3,1,1,0,0,1,1,1,1,2,2,0,0,0,0,0,0,,", Labels(m));
 		Assert.Equal(13, PlayerPrefs.GetInt("TotalKills"));
 		Assert.Equal(3, PlayerPrefs.GetInt("HeadShots"));
 		Assert.Equal(13, SavedInt("TotalKills"));
+		Assert.Equal(5, SavedInt("CurrentLevel"));
 		Assert.Equal(0f, Time.timeScale);
 	}
 
@@ -353,6 +357,7 @@ public class HudTests : GameTest
 
 	[Theory]
 	[InlineData(1, 1, 2)]
+	[InlineData(1, 5, 5)]
 	[InlineData(8, 3, 1)]
 	public void J20_UploadLeaderboard_CurrentLevel_NextWhenHigher_Level8GoesTo1(int level, int stored, int expected)
 	{
@@ -410,6 +415,21 @@ public class HudTests : GameTest
 		Key(KeyCode.JoystickButton7);
 		Assert.True(Paused);
 		Assert.Equal("ResumePrimary", Selected);
+	}
+
+	[Fact]
+	public void J22_Gamepad_NoPrimary_UnslottedButtons_SelectionStaysInList()
+	{
+		Level();
+		Host.SetJoysticks("Pad");
+		ui.pause.transform.Cast<Transform>().Single(t => t.name == "ResumePrimary").name = "Resume";
+		Key(KeyCode.JoystickButton7);
+		Assert.Equal(ui._buttons[0].name, Selected);
+		for (int i = 0; i < 7; i++) new GameObject("Extra" + i).AddComponent<Button>();
+		new GameObject("Magic4").AddComponent<Button>();
+		Key(KeyCode.RightArrow);
+		Assert.Equal("Magic4", Selected);
+		Assert.Single(ui._buttons);
 	}
 
 	[Fact]

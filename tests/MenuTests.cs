@@ -199,6 +199,17 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void J7_LeftMouseOnAnotherSlot_LeavesAttackBound()
+	{
+		OpenSettings();
+		Bind(0, KeyCode.K);
+		Bind(1, KeyCode.Mouse0);
+		Host.Hold(KeyCode.Mouse0); Host.Frame();
+		Assert.True(vp_Input.GetButton("Zoom"));
+		Assert.False(vp_Input.GetButton("Attack"));
+	}
+
+	[Fact]
 	public void J7_DuplicateBinding_Refused_CaptureEnds()
 	{
 		OpenSettings();
@@ -227,14 +238,14 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J8_LookSettings_SensitivitySavedTruncated_InvertYFlipsVerticalOnly()
+	public void J8_LookSettings_SensitivitySaved_InvertYFlipsVerticalOnly()
 	{
 		HandleSettings s = OpenSettings();
 		vp_FPCamera cam = Find<vp_FPCamera>();
 		s._slider.value = 6.8f;
 		Assert.Equal(new Vector2(6.8f, 6.8f), cam.MouseSensitivity);
-		Assert.Equal(6f, PlayerPrefs.GetFloat("SensitivitySettings"));
-		Assert.Contains("<SensitivitySettings>6<", Decoded());
+		Assert.Equal(6.8f, PlayerPrefs.GetFloat("SensitivitySettings"));
+		Assert.Contains("<SensitivitySettings>6.8<", Decoded());
 		Click("InvertY");
 		Assert.Equal(new Vector2(6.8f, -6.8f), cam.MouseSensitivity);
 		Assert.Equal(Color.green, s.InvertYButton.image.color);
@@ -248,8 +259,8 @@ public class MenuTests : GameTest
 		Bind(2, KeyCode.K);
 		Assert.Equal(new Vector2(4.5f, -4.5f), cam.MouseSensitivity);
 		s = OpenSettings();
-		Assert.Equal(4f, s._slider.value);
-		Assert.Equal(new Vector2(4f, -4f), Find<vp_FPCamera>().MouseSensitivity);
+		Assert.Equal(4.5f, s._slider.value);
+		Assert.Equal(new Vector2(4.5f, -4.5f), Find<vp_FPCamera>().MouseSensitivity);
 		Assert.Equal(Color.green, s.InvertYButton.image.color);
 	}
 

@@ -411,7 +411,7 @@ public class PickupTests : GameTest
 		Assert.Contains("Default Orc Collider Setup Complete!", Debug.log);
 	}
 
-	static SpawnerDisplay Spawner(SpawnerType type, bool model = true)
+	static SpawnerDisplay Spawner(SpawnerType type, bool model = true, bool markers = true)
 	{
 		GameObject cube = Host.Prefab("Cube"), sphere = Host.Prefab("Sphere");
 		return Built(() =>
@@ -420,7 +420,7 @@ public class PickupTests : GameTest
 			var go = Go("Spawner"); go.transform.position = V(10, 0, 20);
 			var os = go.AddComponent<OrcSpawner>(); os.type = type; os.xRange = 3; os.zRange = 5; os.radius = 4;
 			var d = go.AddComponent<SpawnerDisplay>(); d.cubeMarker = cube; d.sphereMarker = sphere;
-			Go("Markers").transform.parent = go.transform;
+			if (markers) Go("Markers").transform.parent = go.transform;
 			if (model) (d._spawnerModel = Go("Port")).transform.parent = go.transform;
 			return d;
 		});
@@ -464,6 +464,15 @@ public class PickupTests : GameTest
 		Assert.True(m == null);
 		Assert.Equal(V(10, 0, 22), Markers(d).GetChild(0).position);
 		Assert.Equal(V(2, 2, 2), d._spawnerModel.transform.localScale);
+	}
+
+	[Fact]
+	public void J52_SpawnerDisplay_FreshSpawner_KeepsLoadedModel()
+	{
+		var d = Spawner(SpawnerType.rect, false, false);
+		Host.Frame();
+		Assert.Same(d.transform, d._spawnerModel.transform.parent);
+		Assert.Equal(4, Markers(d).childCount);
 	}
 
 	[Fact]
