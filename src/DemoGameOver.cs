@@ -27,7 +27,7 @@ public class DemoGameOver : MonoBehaviour
 		if (_replay)
 		{
 			GUI.skin = skin;
-			if (GUI.Button(new Rect(Screen.width / 2 - 25, (float)Screen.height / 1.5f, 50f, 30f), "Replay"))
+			if (GUI.Button(new Rect(Screen.width / 2 - 25, Screen.height / 1.5f, 50f, 30f), "Replay"))
 			{
 				Application.LoadLevel(Application.loadedLevel);
 			}

@@ -6,10 +6,10 @@ public class DemoLightingControls : MonoBehaviour
 
 	private void Update()
 	{
-		// The bool cast skips aiming while the player is unassigned or destroyed.
-		if ((bool)player)
+		// Skips aiming while the player is unassigned or destroyed.
+		if (player)
 		{
-			base.transform.LookAt(player.position);
+			transform.LookAt(player.position);
 		}
 	}
 }

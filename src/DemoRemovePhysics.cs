@@ -14,9 +14,9 @@ public class DemoRemovePhysics : MonoBehaviour
 	{
 		// The parent is removed after three seconds, while this body's physics and script are
 		// removed immediately.
-		Object.Destroy(transform.parent.gameObject, 3f);
-		Object.Destroy(GetComponent<Rigidbody>());
-		Object.Destroy(GetComponent<Collider>());
-		Object.Destroy(GetComponent<DemoRemovePhysics>());
+		Destroy(transform.parent.gameObject, 3f);
+		Destroy(GetComponent<Rigidbody>());
+		Destroy(GetComponent<Collider>());
+		Destroy(GetComponent<DemoRemovePhysics>());
 	}
 }

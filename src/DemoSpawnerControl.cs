@@ -51,7 +51,7 @@ public class DemoSpawnerControl : MonoBehaviour
 		closed.SetActive(true);
 		yield return new WaitForSeconds(3f);
 		PartEffect.SetActive(false);
-		base.enabled = false;
+		enabled = false;
 	}
 
 	private void Start()
@@ -74,30 +74,29 @@ public class DemoSpawnerControl : MonoBehaviour
 
 	public void CheckList()
 	{
-		int num = 0;
+		int aliveCount = 0;
 		try
 		{
-			int num2 = 0;
-			GameObject[] list = _list;
-			foreach (GameObject gameObject in list)
+			int index = 0;
+			foreach (GameObject enemy in _list)
 			{
 				// Destroyed enemies compare equal to null through Unity's overloaded operator.
-				if (gameObject == null)
+				if (enemy == null)
 				{
-					_list[num2] = null;
+					_list[index] = null;
 				}
 				else
 				{
-					num++;
+					aliveCount++;
 				}
-				num2++;
+				index++;
 			}
 		}
 		catch (UnityException)
 		{
 		}
 		// Closes only after every slot has been spawned and all spawned enemies are gone.
-		if (num <= 0 && enemyCounts == maxCount)
+		if (aliveCount <= 0 && enemyCounts == maxCount)
 		{
 			StartCoroutine(DoDaBoom());
 			if (Level_2_ScenarioManager.instance != null)
@@ -121,26 +120,26 @@ public class DemoSpawnerControl : MonoBehaviour
 			if (Time.time > spawnMeleeNext && enemyCount[i] != maxEnemyCount[i])
 			{
 				spawnMeleeNext = Time.time + spawnMeleeRate;
-				GameObject original = peonPrefab;
+				GameObject prefab = peonPrefab;
 				Vector3 position = spawners[Random.Range(0, spawners.Length)].position;
 				switch (i)
 				{
 				case 0:
-					original = peonPrefab;
+					prefab = peonPrefab;
 					break;
 				case 1:
-					original = gruntPrefab;
+					prefab = gruntPrefab;
 					break;
 				case 2:
-					original = shamanPrefab;
+					prefab = shamanPrefab;
 					break;
 				case 3:
-					original = lordPrefab;
+					prefab = lordPrefab;
 					break;
 				}
-				GameObject gameObject = Object.Instantiate(original, position, Quaternion.identity) as GameObject;
+				GameObject enemy = Instantiate(prefab, position, Quaternion.identity);
 				Boom = false;
-				_list[enemyCounts] = gameObject;
+				_list[enemyCounts] = enemy;
 				enemyCounts++;
 				CheckList();
 				enemyCount[i]++;

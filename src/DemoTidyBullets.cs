@@ -13,17 +13,17 @@ public class DemoTidyBullets : MonoBehaviour
 		// Hits on anything not tagged Enemy leave a one-second spark.
 		if (_spark)
 		{
-			GameObject gameObject = Object.Instantiate(sparkPrefab, base.transform.position, base.transform.rotation) as GameObject;
-			Object.Destroy(gameObject, 1f);
+			GameObject spark = Instantiate(sparkPrefab, transform.position, transform.rotation);
+			Destroy(spark, 1f);
 		}
 		if (_destroy)
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
 			// An unhit bullet is removed after one second, and a hit bullet is removed this frame.
-			Object.Destroy(base.gameObject, 1f);
+			Destroy(gameObject, 1f);
 		}
 	}
 

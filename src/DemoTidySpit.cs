@@ -28,7 +28,7 @@ public class DemoTidySpit : MonoBehaviour
 
 	private void Explode()
 	{
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	private void OnCollisionEnter(Collision col)

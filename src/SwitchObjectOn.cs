@@ -17,7 +17,7 @@ public class SwitchObjectOn : MonoBehaviour
 		if (col.gameObject.tag.Equals("Player"))
 		{
 			Object_To_Switch_On.SetActive(true);
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }
