@@ -45,7 +45,7 @@ public class KeyDrop : MonoBehaviour
             if (currentOrcCount < Mathf.Ceil((totalOrcCount / 100f) * 5) && Random.Range(0, currentOrcCount + 1) == 0)
             {
                 keyDropped = true;
-                GameObject spawnedKey = (GameObject)Instantiate(key);
+                GameObject spawnedKey = Instantiate(key);
                 spawnedKey.transform.position = killedOrcPos;
             }
         }

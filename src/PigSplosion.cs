@@ -9,7 +9,7 @@ public class PigSplosion : MonoBehaviour
 
 	GameObject[] baconArray;
 	GameObject[] sausageArray;
-	Rigidbody[] stuff;
+	Rigidbody[] bodies;
 
 	public void Explosion()
 	{
@@ -21,7 +21,7 @@ public class PigSplosion : MonoBehaviour
 
 		for (int i = 0; i < baconArray.Length; i++)
 		{
-			baconArray[i] = (GameObject)Instantiate(bacon, pos, new Quaternion(0, 0, 0, 0));
+			baconArray[i] = Instantiate(bacon, pos, new Quaternion(0, 0, 0, 0));
 			// Parented to the pig so GetComponentsInChildren below finds their rigidbodies.
 			baconArray[i].transform.parent = this.gameObject.transform;
 			// The int overload makes each piece live 10 to 19 seconds.
@@ -29,18 +29,16 @@ public class PigSplosion : MonoBehaviour
 		}
 		for (int i = 0; i < sausageArray.Length; i++)
 		{
-			sausageArray[i] = (GameObject)Instantiate(sausage, pos, new Quaternion(0, 0, 0, 0));
+			sausageArray[i] = Instantiate(sausage, pos, new Quaternion(0, 0, 0, 0));
 			sausageArray[i].transform.parent = this.gameObject.transform;
 			Destroy(sausageArray[i], Random.Range(10, 20));
 		}
 
-		stuff = new Rigidbody[baconArray.Length + sausageArray.Length];
-		// Replaces the array just allocated; it holds every Rigidbody under the pig, the pig's own
-		// included.
-		stuff = GetComponentsInChildren<Rigidbody>();
-		for (int i = 0; i < stuff.Length; i++)
+		// Every Rigidbody under the pig, the pig's own included.
+		bodies = GetComponentsInChildren<Rigidbody>();
+		for (int i = 0; i < bodies.Length; i++)
 		{
-			stuff[i].AddExplosionForce(50, transform.position, 0);
+			bodies[i].AddExplosionForce(50, transform.position, 0);
 		}
 
 		if(LevelSystem.SFXOn)

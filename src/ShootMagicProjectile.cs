@@ -24,7 +24,7 @@ public class ShootMagicProjectile : MonoBehaviour
 			yield break;
 		}
 		Vector3 aim = target.transform.position + new Vector3(0.0f, 1.0f, 0.0f);
-		GameObject shot = (GameObject)Instantiate(_projectile, transform.position, Quaternion.identity);
+		GameObject shot = Instantiate(_projectile, transform.position, Quaternion.identity);
 		shot.transform.LookAt(aim);
 		Projectile p = shot.GetComponentInChildren<Projectile>();
 		if (p)

@@ -50,7 +50,7 @@ public class Spawner : MonoBehaviour
 		{
 			return;
 		}
-		GameObject unit = (GameObject)Instantiate(prefab, SpawnPosition(), prefab.transform.rotation);
+		GameObject unit = Instantiate(prefab, SpawnPosition(), prefab.transform.rotation);
 
 		WorkerHandler orc = unit.GetComponentInChildren<WorkerHandler>();
 		if (orc)

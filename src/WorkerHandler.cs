@@ -27,7 +27,7 @@ public class WorkerHandler : MonoBehaviour
 	/// <summary>
 	/// Starts at the largest int value so the first attack is never held back by meleeAttackRate.
 	/// </summary>
-	private float timeSinceAttackLast = 2147483647.0f;
+	private float timeSinceAttackLast = int.MaxValue;
 	public float meleeAttackRate = 2.0f;
 	public float intialwait = 1.0f;
 	public string _targetTag = "Player"; // Target tag
@@ -150,7 +150,7 @@ public class WorkerHandler : MonoBehaviour
 		if (KeyDropBoss && PartEffectToShowBoss)
 		 {
 			// Show particle effect the player must pick up the item
-			GameObject _partEffect = (GameObject) Instantiate( PartEffectToShowBoss, this.transform.position, PartEffectToShowBoss.transform.rotation );
+			GameObject _partEffect = Instantiate( PartEffectToShowBoss, this.transform.position, PartEffectToShowBoss.transform.rotation );
 			_partEffect.transform.parent = this.transform;
 		 }
 		
@@ -597,7 +597,7 @@ public class WorkerHandler : MonoBehaviour
 						}
 					}
 				} else {
-					wiinAttackingDistance = false;
+					withinAttackingDistance = false;
 					if (_agent.enabled) {
 						if (isRangedEnemy) {
 							float ranX;
@@ -700,12 +700,12 @@ public class WorkerHandler : MonoBehaviour
 		
 	}
 	
-	private bool wiinAttackingDistance;
+	private bool withinAttackingDistance;
 	void DoAttack() {
 
 			if (timeSinceAttackLast > meleeAttackRate) {
 				
-				wiinAttackingDistance = true;
+				withinAttackingDistance = true;
 				if (gameObject.name.Contains("Necro")) {
 				// Index 0 is reserved for the Necro's ranged cast, so melee picks from 1 to
 				// Length-1.
@@ -985,7 +985,7 @@ public class WorkerHandler : MonoBehaviour
 					// A shielded Guard or Worker that is not in attack range blocks instead of
 					// playing the hit animation.
 					if (gameObject.name.Contains("Guard") || gameObject.name.Contains("Worker")) {
-						if (!wiinAttackingDistance && shield) {
+						if (!withinAttackingDistance && shield) {
 				_childAnimator.SetBool("Block", true);
 						_agent.destination = transform.position;
 					_agent.velocity = Vector3.zero;
@@ -1061,7 +1061,7 @@ public class WorkerHandler : MonoBehaviour
 				LevelSummaryManager _mgr = FindObjectOfType<LevelSummaryManager>();
 				
 				if (expOrb && !disableXp) {
-				 GameObject expinst = Instantiate(expOrb) as GameObject;
+				 GameObject expinst = Instantiate(expOrb);
 				expinst.GetComponentInChildren<PickupExp>().EXP_VALUE = XP_Val;
 					expinst.transform.position = transform.position;
 				}
