@@ -112,7 +112,7 @@ public class GameplayUI : MonoBehaviour
 			LeaderboardFindResultPigKills = new CallResult<LeaderboardFindResult_t>(OnLeaderboardFindResultPigKills);
 
 
-			UserStoredResultscallBack = new CallResult<UserStatsStored_t>(callbackcallback);
+			UserStoredResultscallBack = new CallResult<UserStatsStored_t>(OnUserStatsStored);
 			// Each lookup is asynchronous. The handle fields stay default until the matching
 			// result handler runs, and a lookup that finds nothing leaves its field unset.
 			LeaderboardFindResultTotalKills.Set(SteamUserStats.FindOrCreateLeaderboard("Total_Kills", ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric));
@@ -131,7 +131,7 @@ public class GameplayUI : MonoBehaviour
 			enableOnce = true;
 		}
 	}
-	private void callbackcallback(UserStatsStored_t _pcallback, bool biofailure)
+	private void OnUserStatsStored(UserStatsStored_t pCallback, bool bIOFailure)
 	{
         print("callback");
 	}
@@ -453,7 +453,6 @@ public class GameplayUI : MonoBehaviour
     }
 
     public int SelectedInt = -1;
-    bool hai = true;
 	// Update is called once per frame
 
 	void Update ()
@@ -472,7 +471,6 @@ public class GameplayUI : MonoBehaviour
                     // every frame, because the open menu can change.
                     if (!SettingsMenu.activeSelf)
                     {
-                        _buttons = null;
                         _buttons = (Button[])FindObjectsOfType(typeof(Button));
 
                         SortAttrbuteMenu();
@@ -609,12 +607,10 @@ public class GameplayUI : MonoBehaviour
         if (ActiveCore- _keyexit.SpawnersDown == 0)
         {
             _innershadowtotemcount.text = string.Empty;
-            _ActiveTotem.text = _ActiveTotem.text;
         }
         else
         {
             _innershadowtotemcount.text = string.Empty+ (ActiveCore - _keyexit.SpawnersDown);
-            _ActiveTotem.text = _ActiveTotem.text;
         }
 
     }
@@ -956,7 +952,7 @@ public class GameplayUI : MonoBehaviour
 
         // The level number is read from the part of the scene name after the first underscore, so
         // "Level_3" gives 3. Any name without that part throws.
-        int levelnum = int.Parse(Application.loadedLevelName.Split('_')[1].Split('_')[0].ToString());
+        int levelnum = int.Parse(Application.loadedLevelName.Split('_')[1]);
         int tempnum = levelnum;
         int currentNum = PlayerPrefs.GetInt("CurrentLevel");
         SteamUserStats.SetAchievement("SurviveLevel" + tempnum);

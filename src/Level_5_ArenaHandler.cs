@@ -32,14 +32,14 @@ public class Level_5_ArenaHandler : MonoBehaviour {
         if(col.gameObject.tag.Equals("Player")){
 			GameObject.Find ("MainMusic").GetComponent<AudioSource>().clip = _clip;
 			GameObject.Find ("MainMusic").GetComponent<AudioSource>().Play ();
-			foreach(GameObject _yomama in SpwanersToDestroy){
-				Destroy(_yomama);
+			foreach(GameObject spawner in SpwanersToDestroy){
+				Destroy(spawner);
 			}
 
 			// Null entries in the array are skipped.
-			foreach(GameObject _ENABLE in SpawnersToActivate){
-				if(_ENABLE)
-                _ENABLE.SetActive(true);
+			foreach(GameObject spawner in SpawnersToActivate){
+				if(spawner)
+                spawner.SetActive(true);
                 
 			}
 			_ArenaLock.SetActive(true);

@@ -35,7 +35,7 @@ public class MainGameMenuHandler : MonoBehaviour
 		string pauseKeyboard = PlayerPrefs.GetString ("PauseControlKeyboard", "Escape");			
 		string attrKeyboard = PlayerPrefs.GetString ("AttrMenuControlKeyboard", "G");		
 		string boltKeyboard = PlayerPrefs.GetString ("CycleBoltControlKeyboard", "F");		
-		string swampKeyboard = PlayerPrefs.GetString ("SwapMainWepControlKeyboard", "E");	
+		string swapKeyboard = PlayerPrefs.GetString ("SwapMainWepControlKeyboard", "E");	
 		string torchKeyboard = PlayerPrefs.GetString ("TorchKeyboard", "T");		
 
 		float sensL = PlayerPrefs.GetFloat ("SensitivitySettings", 5f);
@@ -51,8 +51,8 @@ public class MainGameMenuHandler : MonoBehaviour
 		string attrJoystick = PlayerPrefs.GetString ("AttrMenuControlJoystick", "JoystickButton3");		
 		// This key name must match the one written back below, or the stored binding falls back to
 		// its default on every new game.
-		string bolJoystickt = PlayerPrefs.GetString ("CycleBoltontrolJoystick", "JoystickButton1");				
-		string swampJoystick = PlayerPrefs.GetString ("SwampMainWepControlJoystick", "JoystickButton4");	
+		string boltJoystick = PlayerPrefs.GetString ("CycleBoltontrolJoystick", "JoystickButton1");				
+		string swapJoystick = PlayerPrefs.GetString ("SwampMainWepControlJoystick", "JoystickButton4");	
 		string torchJoystick = PlayerPrefs.GetString ("TorchJoystick", "JoystickButton2");		
 
 
@@ -78,7 +78,7 @@ public class MainGameMenuHandler : MonoBehaviour
 		PlayerPrefs.SetString("PauseControlKeyboard", pauseKeyboard);
 		PlayerPrefs.SetString("AttrMenuControlKeyboard", attrKeyboard);
 		PlayerPrefs.SetString("CycleBoltControlKeyboard", boltKeyboard);
-		PlayerPrefs.SetString("SwapMainWepControlKeyboard", swampKeyboard);	
+		PlayerPrefs.SetString("SwapMainWepControlKeyboard", swapKeyboard);	
 		PlayerPrefs.SetString("TorchKeyboard", torchKeyboard);		
 
 
@@ -90,8 +90,8 @@ public class MainGameMenuHandler : MonoBehaviour
 		PlayerPrefs.SetString("RunControlJoystick", runJoystick);
 		PlayerPrefs.SetString("PauseControlJoystick", pauseJoystick);
 		PlayerPrefs.SetString("AttrMenuControlJoystick", attrJoystick);
-		PlayerPrefs.SetString("CycleBoltontrolJoystick", bolJoystickt);
-		PlayerPrefs.SetString("SwampMainWepControlJoystick", swampJoystick);	
+		PlayerPrefs.SetString("CycleBoltontrolJoystick", boltJoystick);
+		PlayerPrefs.SetString("SwampMainWepControlJoystick", swapJoystick);	
 		PlayerPrefs.SetString("TorchJoystick", torchJoystick);	
 
 
